@@ -1,0 +1,24 @@
+using UnityEngine;
+using LANVAREX;
+
+public class GameStartCommand : Command
+{
+	private UIStageSelectPanel mPanel;
+	
+	public GameStartCommand(UIStageSelectPanel panel)
+	{
+		mPanel = panel;
+	}
+
+	public override bool Excute()
+	{
+		if (mPanel == null)
+		{
+			return false;
+		}
+		
+		mPanel.StartBaseStageGame(null);
+		
+		return true;
+	}
+}

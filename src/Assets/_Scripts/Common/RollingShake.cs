@@ -1,0 +1,27 @@
+using UnityEngine;
+using System.Collections;
+
+public class RollingShake : ObjectShakeBase {
+
+	IEnumerator RollingShakeRoutine()
+	{
+		int count = GETShakeDeltasX.Count;
+
+		//每帧迭代
+		for(int i=0; i<count; i++)
+		{
+			GETDeltaX = GETShakeDeltasX[i] * GETShakeMuliply;
+			GETDeltaY = GETShakeDeltasY[i] * GETShakeMuliply;
+
+			yield return new WaitForSeconds(GETShakeDelay);
+
+			//循环抖动时重置索引
+            if (isLoopShake) {
+				i = ResetShake(count,i);
+			}
+		}
+		GETDeltaX = 0;
+		GETDeltaY = 0;
+		isShake = false;
+	}
+}

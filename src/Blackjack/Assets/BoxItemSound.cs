@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BoxItemSound : MonoBehaviour
+{
+    void OnEnable( )
+    {
+        Immortal<AudioManager>.instance.PlaySound("ResultBoxOpen",false);
+    }
+
+	// Use this for initialization
+	void Start ()
+    {        
+    }    
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Command
+{    
+    public virtual bool Excute()
+    {
+        return true;
+    }    
+}

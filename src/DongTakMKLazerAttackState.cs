@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class DongTakMKLazerAttackState : CharacterStateRoot
+{
+	#region implemented abstract members of CharacterStateRoot
+
+	public override void OnEnter (System.Action callback)
+	{
+		base.OnEnter (callback);
+
+		TK2DHelper.PlayAnimation(gameObject,"Laser");
+
+	}
+
+	public override void OnLeave (System.Action callback)
+	{
+		base.OnLeave (callback);
+
+	}
+
+	#endregion	
+	
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class DongTakMKRocketAttackState : CharacterStateRoot
+{
+	#region implemented abstract members of CharacterStateRoot
+
+	public override void OnEnter (System.Action callback)
+	{
+		base.OnEnter (callback);
+		TK2DHelper.PlayAnimation(gameObject,"RocketPunch");
+
+
+	}
+
+	public override void OnLeave (System.Action callback)
+	{
+		base.OnLeave (callback);
+
+
+
+	}
+
+	#endregion	
+}

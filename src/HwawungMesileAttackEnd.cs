@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class HwawungMesileAttackEnd : CharacterStateRoot
+{
+
+	#region implemented abstract members of CharacterStateRoot
+
+	public override void OnEnter (System.Action callback)
+	{
+		base.OnEnter (callback);
+
+		TK2DHelper.PlayAnimation(gameObject,"MesileAttackEnd");
+
+
+
+	}
+
+	public override void OnLeave (System.Action callback)
+	{
+		base.OnLeave (callback);
+
+	}
+
+	#endregion	
+}

@@ -1,0 +1,8 @@
+namespace LANVAREX
+{
+    public enum GAME_QUALITY
+    {
+        HighQuality,
+        LowQuality
+    }
+}

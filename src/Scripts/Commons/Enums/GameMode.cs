@@ -1,0 +1,9 @@
+namespace LANVAREX
+{
+	public enum GameMode
+    {
+        Normal,
+        Infinity,
+        MAX
+    }
+}

@@ -1,0 +1,12 @@
+namespace LANVAREX
+{
+    public enum InGameItemType
+    {
+        RecoveryHP,
+        RecoverySP,
+
+        IncreaseMoney,
+        IncreaseScore,
+        IncreaseAttack,
+    }
+}

@@ -1,0 +1,12 @@
+namespace LANVAREX
+{
+    public enum ItemElementsType
+    {
+        None,
+        Fire,
+        Lightning,
+        Ice,
+        Wind,
+        Earth
+    }
+}

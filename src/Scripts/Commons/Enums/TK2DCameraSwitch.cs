@@ -1,0 +1,8 @@
+namespace LANVAREX
+{
+	public enum TK2DCameraSwitch
+    {
+        ON,
+        OFF
+    }
+}

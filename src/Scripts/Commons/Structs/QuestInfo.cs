@@ -1,0 +1,10 @@
+namespace LANVAREX
+{   
+    public struct QuestInfo
+    {
+        public int questID;
+        public int questReward;
+        public int questAchieveMax;
+        public string questText;
+    }
+}

@@ -1,0 +1,9 @@
+namespace LANVAREX
+{
+    public struct RewardInfo
+    {
+        public float Probability; //확률
+        public int ItemID;
+
+    }
+}

@@ -1,0 +1,10 @@
+namespace LANVAREX
+{
+	public struct RewardItemInfo
+    {
+        public RewardItemType itemType;
+        public int ItemCount;
+        public string IconName;
+    }
+
+}
