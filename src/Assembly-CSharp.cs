@@ -35,7 +35,7 @@ public class UICharacterInfoPanel : UIPanelBase
 		EquipItemManager instance = Singleton<EquipItemManager>.instance;
 		DataManager instance2 = Singleton<DataManager>.instance;
 		PlayerAccountManager instance3 = Singleton<PlayerAccountManager>.instance;
-		string key = charType.EnumToString();
+		string key = UtilManager.EnumToString(charType);
 		int num = instance2.GetIntData(string.Format(DataKey.Level, key));
 		this.levelLabel.text = string.Format("Lv. {0}", num);
 		this.levelLabel.MakePixelPerfect();
@@ -144,7 +144,7 @@ public class UICharacterInfoPanel : UIPanelBase
 		}
 		this.m_Table.Reposition();
 		this.m_pcStat = array[0];
-		this.UpgradeLabel.text = m_pcStat.LevelUpCoin.ReturnNumberAddComma();
+		this.UpgradeLabel.text = NGUIHelper.ReturnNumberAddComma(m_pcStat.LevelUpCoin);
 		if (this.m_pcStat.level >= 30)
 		{
 			this.UpgradeLabel.gameObject.SetActive(false);
@@ -236,7 +236,7 @@ public class UICharacterLevelUpPanel : UIPanelBase
 	public void SetInfo(PlayerCharacterType _type, int needMoney)
 	{
 		this.selectChar = _type;
-		this.m_strKey = string.Format(DataKey.Level, _type.EnumToString());
+		this.m_strKey = string.Format(DataKey.Level, UtilManager.EnumToString(_type));
 		int intData = Singleton<DataManager>.instance.GetIntData(this.m_strKey);
 		if (intData == 0)
 		{
@@ -247,10 +247,10 @@ public class UICharacterLevelUpPanel : UIPanelBase
 		this.m_TitleLabel.text = Singleton<DataManager>.instance.GetText(13000056);
 		string empty = string.Empty;
 		empty = Singleton<PlayerAccountManager>.instance.SelectSpriteName(_type);
-		PCStat pCInfo = Singleton<BlueCatStatTable>.instance.GETPCInfo(empty, intData);
-		PCStat pCInfo2 = Singleton<BlueCatStatTable>.instance.GETPCInfo(empty, this.m_iNextLevel);
+		PCStat pCInfo = Singleton<DrariTecStatTable>.instance.GETPCInfo(empty, intData);
+		PCStat pCInfo2 = Singleton<DrariTecStatTable>.instance.GETPCInfo(empty, this.m_iNextLevel);
 		this.m_iNeedMoney = needMoney;
-		this.m_NeedMoneyLabel.text = this.m_iNeedMoney.ReturnNumberAddComma();
+		this.m_NeedMoneyLabel.text = NGUIHelper.ReturnNumberAddComma(this.m_iNeedMoney);
 		if (intData >= LANVAREX.Common.RMB_LEVEL)
 		{
 			this.m_Jewel_Icon.gameObject.SetActive(true);
@@ -293,7 +293,7 @@ public class UICharacterLevelUpPanel : UIPanelBase
 		if (info.miValue[14] > 0)
 		{
 			this.m_iNeedMoney = info.miValue[14];
-			this.m_NeedMoneyLabel.text = this.m_iNeedMoney.ReturnNumberAddComma();
+			this.m_NeedMoneyLabel.text = NGUIHelper.ReturnNumberAddComma(this.m_iNeedMoney);
 			this.m_NeedTypeLabel.text = "所需金币";
 			this.m_Jewel_Icon.gameObject.SetActive(false);
 		}
@@ -302,7 +302,7 @@ public class UICharacterLevelUpPanel : UIPanelBase
 			if (info.miValue[15] > 0)
 			{
 				this.m_iNeedMoney = Singleton<Platform>.instance.price_interval[info.miValue[15] - 1];
-				this.m_NeedMoneyLabel.text = this.m_iNeedMoney.ReturnNumberAddComma();
+				this.m_NeedMoneyLabel.text = NGUIHelper.ReturnNumberAddComma(this.m_iNeedMoney);
 				this.m_NeedTypeLabel.text = "所需人民币";
 				this.m_Jewel_Icon.gameObject.SetActive(true);
 			}
@@ -334,7 +334,7 @@ public class UICharacterLevelUpPanel : UIPanelBase
 	private void CharOKEvent(GameObject go)
 	{
 		DataManager instance = Singleton<DataManager>.instance;
-		string key = this.selectChar.EnumToString();
+		string key = UtilManager.EnumToString(this.selectChar);
 		int intData = instance.GetIntData(string.Format(DataKey.Level, key));
 		if (intData >= LANVAREX.Common.RMB_LEVEL)
 		{
@@ -439,7 +439,7 @@ public class UICharacterLevelUpPanel : UIPanelBase
 		{
 			UITutorialStates.lobbyTutorialPanel.SpriteParentSetting(this.activeView[1], null);
 		}
-		((UnityEngine.Component)this.activeView[1].transform).GetComponent<TweenScale>().ResetUITween(true, false, 0f, true);
+		NGUIHelper.ResetUITween(((UnityEngine.Component)this.activeView[1].transform).GetComponent<TweenScale>(), true, false, 0f, true);
 		base.Invoke("EndInfoInvoke", 1f);
 	}
 	private void SkillPanelOpen()
@@ -556,20 +556,20 @@ public class UIEquipItemInfoPanel : UIPanelBase
 		{
 			if (info.miValue[10] > 0)
 			{
-				this.buyLabel.text = info.miValue[10].ReturnNumberAddComma();
+				this.buyLabel.text = NGUIHelper.ReturnNumberAddComma(info.miValue[10]);
 			}
 			else
 			{
 				if (info.miValue[9] > 0)
 				{
 					this.m_BuyTypeIcon.spriteName = "button_icon_jewel";
-					this.buyLabel.text = Singleton<Platform>.instance.price_interval[info.miValue[9] - 1].ReturnNumberAddComma();
+					this.buyLabel.text = NGUIHelper.ReturnNumberAddComma(Singleton<Platform>.instance.price_interval[info.miValue[9] - 1]);
 				}
 			}
 		}
 		else
 		{
-			this.sellLabel.text = info.miValue[11].ReturnNumberAddComma();
+			this.sellLabel.text = NGUIHelper.ReturnNumberAddComma(info.miValue[11]);
 		}
 		int num = info.miValue[0];
 		int num2 = info.miValue[13];
@@ -592,14 +592,14 @@ public class UIEquipItemInfoPanel : UIPanelBase
 			this.m_nextItemInfo = instance.GetEquipItemInfo(num, num2 + 1);
 			if (info.miValue[14] > 0)
 			{
-				this.UpgradeLabel.text = info.miValue[14].ReturnNumberAddComma();
+				this.UpgradeLabel.text = NGUIHelper.ReturnNumberAddComma(info.miValue[14]);
 				this.Pay_Upgrade_Price = info.miValue[14];
 			}
 			else
 			{
 				if (info.miValue[15] > 0)
 				{
-					this.UpgradeLabel.text = Singleton<Platform>.instance.price_interval[info.miValue[15] - 1].ReturnNumberAddComma();
+					this.UpgradeLabel.text = NGUIHelper.ReturnNumberAddComma(Singleton<Platform>.instance.price_interval[info.miValue[15] - 1]);
 					if (this.m_StrengthenTypeIcon)
 					{
 						this.m_StrengthenTypeIcon.spriteName = "button_icon_jewel";

@@ -12,7 +12,7 @@ public class DongTakMKDieState : BossDieState
 
 		Immortal<CameraController>.instance.CameraShakeStart(LANVAREX.CameraShakeType.Roll, true);
 
-		base.PlayBossBombEvent(base.transform.position, -1);
+		base.PlayBossBombEvent(base.transform.position, -1, 0.05f, 0.05f);
 
 		Invoke("DongTakMKDieEvent", TK2DHelper.SecondFromAnimationFrame(gameObject, "Die"));
 	}

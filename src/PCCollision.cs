@@ -98,7 +98,7 @@ public class PCCollision : CharacterCollisionBase
 		                var damage = enemyScript.GETStatInfo.GetAttack;
 		                if(GETReceiveDecreaseDamageCount < ReceiveDecreaseDamageCountMax)
 		                {
-		                	damage *= m_fEnemyReceiveDecreasePercent;
+		                	damage = (int)(damage * m_fEnemyReceiveDecreasePercent);
 		                }
 				        Immortal<TK2DHelper>.instance.AttackLayerSort(target.transform.gameObject, TK2DHelper.SortType.PC_DAMAGED);
 				        if(GETPCBehavior != null)

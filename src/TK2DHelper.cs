@@ -555,7 +555,7 @@ public class TK2DHelper : Immortal<TK2DHelper>
 		}
 	}
 
-	public void TK2DCameraController(TK2DCameraSwitch cameraSwitchType, float waitTime)
+	public void TK2DCameraController(TK2DCameraSwitch cameraSwitchType, float waitTime = 0f)
 	{
 		if (Immortal<InGamePlayManager>.instance.GETCamera == null)
 		{

@@ -4,7 +4,7 @@ using System.Xml;
 
 using LANVAREX;
 
-public class BlueCatStatTable : Singleton<BlueCatStatTable> 
+public class DrariTecStatTable : Singleton<DrariTecStatTable> 
 {
 	#region tableInfo
 	private const string FIND_NAME_INFO = "Name";
@@ -44,7 +44,7 @@ public class BlueCatStatTable : Singleton<BlueCatStatTable>
 	/// <summary>
 	/// 연산자 접근시 정보 Update
 	/// </summary>
-    private BlueCatStatTable() 
+    private DrariTecStatTable() 
 	{
         if (GETNpcTable.Count > 0 || GETBossTable.Count > 0 || GETPCTable.Count > 0)
         {

@@ -1521,7 +1521,7 @@ public class BossBehavior : EnemyBehavior
 			BlueTexture.gameObject.SetActive(false);
 		}
 		
-		Immortal<TK2DHelper>.instance.SetBossDieChangeColor(redTex, whTex);
+		Immortal<TK2DHelper>.instance.SetBossDieChangeColor(redTex, whTex, 0.1f, 0.1f, 1);
 		//Action Retry
 		Action(LANVAREX.CharacterAction.ACTION_BOSS_DIE, null, null);
 		//Audio Boss 호출

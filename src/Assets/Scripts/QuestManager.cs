@@ -3,6 +3,13 @@ using System.Collections.Generic;
 
 public class QuestManager : Singleton<QuestManager>
 {
+    /// <summary> Global quest IDs (Quest_Table) reported by the boss; see QuestIndex for the others. </summary>
+    public enum QUEST_TYPE
+    {
+        COUNTER_ATTACK_SUCCESS_30 = 24000012,
+        COUNTER_ATTACK_ING_30 = 24000025,
+    }
+
     public bool AllQuestSuccess = false;
 
     private Dictionary<LANVAREX.Quest_Type, LocalQuestBase> m_QuestDictionary;
@@ -110,7 +117,7 @@ public class QuestManager : Singleton<QuestManager>
         }
     }
 
-    public void GlobalQueckCheck(int confirmQuestID, int achieveCurrent)
+    public void GlobalQueckCheck(int confirmQuestID, int achieveCurrent = 1)
     {
         if(Singleton<DataManager>.instance.GETGameMode == LANVAREX.GameMode.Infinity)
             return;

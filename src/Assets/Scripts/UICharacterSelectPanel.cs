@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using blue.InAppPurchase;
 using LANVAREX;
 
 public class UICharacterSelectPanel : UIPanelBase
@@ -456,6 +455,12 @@ public class UICharacterSelectPanel : UIPanelBase
 	}
 
     
+    // the select screen's "player" is the preview animation: stop its pending attack loop
+    public void DestroyPlayer()
+    {
+        CancelInvoke("PlayAttackAni");
+    }
+
     public override void OnDestroy()
     {
         base.OnDestroy();

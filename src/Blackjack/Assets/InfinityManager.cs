@@ -244,7 +244,7 @@ public sealed class InfinityManager : MonoBehaviour
 
         currentChapter = currentWaveCount + 1;
 
-        Immortal<MonsterMananger>.instance.SummonMonster( MonsterLoad(), isCheckChildCount: true);
+        Immortal<MonsterMananger>.instance.SummonMonster( MonsterLoad(), isClear: true);
         StartCoroutine("ChangeNpcStat",currentChapter);
 
         PatternCounterConfirm();

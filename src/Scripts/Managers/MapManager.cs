@@ -149,7 +149,7 @@ public class MapManager : Immortal<MapManager>
         GameObject mapGroup = new GameObject("MapGroup");
         mapGroup.transform.position = Vector3.zero;
         mapGroup.AddComponent<FlowScroll>();
-        DataManager DM = DataManager.getInstance;
+        DataManager DM = Singleton<DataManager>.instance;
 
         //Stage Event를 위한 BackGround or FlowScrollLoad.
         int chapter = DM.Chapter;
@@ -324,7 +324,7 @@ public class MapManager : Immortal<MapManager>
                             DeathLineCreate();                              //Event용 DeathLine의 Size결정 및 x:10, y:0 위치에 생성.
                             DeathLineActiveState(true);                     //DeathLine의 Active State change.
 
-                            LANVAREX.StageInfo? currentStageInfo = DataManager.getInstance.CurrentStageInfo();
+                            LANVAREX.StageInfo? currentStageInfo = Singleton<DataManager>.instance.CurrentStageInfo();
 
                             switch (currentStageInfo.Value.MapType)
                             {
@@ -464,7 +464,7 @@ public class MapManager : Immortal<MapManager>
 
             if (!Immortal<InGamePlayManager>.instance.GETIsTutorial)
             {
-                LANVAREX.StageInfo currentStageInfo = DataManager.getInstance.CurrentStageInfo().Value;
+                LANVAREX.StageInfo currentStageInfo = Singleton<DataManager>.instance.CurrentStageInfo().Value;
                 switch (currentStageInfo.MapType)
                 {
                     case LANVAREX.StageSelectType.BOSS_MAP:
@@ -508,7 +508,7 @@ public class MapManager : Immortal<MapManager>
 
             //'말'을 타고 벌어들이는 Bonus의 경우에 말을 타고 있을때의 이동 좌표를 대입.
             float pcOriginalPosY = 0.0f;
-            if (DataManager.getInstance.CurrentStageInfo().Value.BonusType == BonusSelectType.EVENT_HORSE_COIN)
+            if (Singleton<DataManager>.instance.CurrentStageInfo().Value.BonusType == BonusSelectType.EVENT_HORSE_COIN)
             {
                 pcOriginalPosY = pcBehavior.GETBonusMapHorsePos.y;
             }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using LANVAREX;
 
 
 public class UIMainGameState : UIStateBase

@@ -51,7 +51,7 @@ public class UIMapNameEndPanel : UIPanelBase
 		childTweenPosition.eventReceiver = gameObject;
 		childTweenPosition.callWhenFinished = "TweenEventEnd";
 		
-		NGUIHelper.ResetUITween(childTweenPosition, true, false, reset:true);
+		NGUIHelper.ResetUITween(childTweenPosition, true, false, isReset:true);
 	}
 	
 	private System.Action mapTweenEndCallBack;

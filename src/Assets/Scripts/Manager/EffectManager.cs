@@ -213,11 +213,11 @@ public class EffectManager : ObjectPoolBase<EffectManager>
         return ShowEffect(EffectName, positon, 1f, false, trigger, complete);
     }
 
-    public GameObject ShowEffect(string EffectName, Vector3 positon, float scale = 1f, bool isMoveing = false,  System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> trigger = null , System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> complete = null)
+    public GameObject ShowEffect(string EffectName, Vector3 positon, float scale = 1f, bool isMoveing = false,  System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> update = null , System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> last = null)
     {
         PoolItem item = GetBreaksObject(EffectName);
 
-        return ReturnShowEffect(item, positon, scale, isMoveing, trigger, complete);
+        return ReturnShowEffect(item, positon, scale, isMoveing, update, last);
     }
 
     public EffectDamageBase ShowDamageEffect(string EffectName, Vector3 positon, float scale = 1f, bool isMoveing = false, System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> trigger = null, System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> complete = null)

@@ -9,7 +9,7 @@ public class PlayerAccountManager : Singleton<PlayerAccountManager>
     {
         get
         {
-            if (m_selectChar == PlayerCharacterType.NONE)
+            if (m_selectChar == PlayerCharacterType.None)
             {
                 string temp = Singleton<DataManager>.instance.GetStringData(DataKey.SelcetChar);
 
@@ -64,7 +64,7 @@ public class PlayerAccountManager : Singleton<PlayerAccountManager>
                 SelectSkill = data.GetIntData(string.Format(DataKey.SelectSkill , value));
 
                 /// 무기가 만두차감 무기가 아닌경우 스킬포인트 감소
-                Singleton<EquipItemManager>.instance.Use_SP_Check(equipitemType.Weapon, Singleton<EquipItemManager>.instance[0]);
+                Singleton<EquipItemManager>.instance.Use_SP_Check(equipitemType.Weapon, Singleton<EquipItemManager>.instance[0], false);
 
                 Singleton<EquipItemManager>.instance.UpdateEquipInfo();
 

@@ -478,7 +478,7 @@ public class DataManager : Singleton<DataManager>
 		return GetEquipItemInfo(EquipConversionKey[key], level);
 	}
 
-	public EquipItemInfo GetEquipItemInfo(int key, int level)
+	public EquipItemInfo GetEquipItemInfo(int key, int level = 1)
 	{
 		if (EquipItemInfo_dic.Count == 0 || (!EquipItemInfo_dic.ContainsKey(key)))
 		{

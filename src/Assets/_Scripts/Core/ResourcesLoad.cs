@@ -88,7 +88,7 @@ public sealed class ResourcesLoad : MonoBehaviour
 
 		string erasePcNameFromEquipCollection = pcWeapon.GetComponent<tk2dSprite>().Collection.name.Replace(selectedPcName, string.Empty);
 		string eraseCollectionNameFromEquipCollection  = string.Empty;
-		if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GameQuality.High) {
+		if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GAME_QUALITY.HighQuality) {
 			eraseCollectionNameFromEquipCollection = erasePcNameFromEquipCollection.Replace("Collection", string.Empty);
 		} else {
 			if (erasePcNameFromEquipCollection.Contains("80size")) {
@@ -104,7 +104,7 @@ public sealed class ResourcesLoad : MonoBehaviour
 		pcChangedWeaponName = UtilManager.SubGap(pcChangedWeaponName);
 		
 		string pcWeaPonPth = string.Empty;
-		if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GameQuality.High) {
+		if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GAME_QUALITY.HighQuality) {
 			pcWeaPonPth = string.Format(LANVAREX.TK2DResourcesPath.WeaponPath, selectedPcName, Singleton<EquipItemManager>.instance[0].name);
 		} else {
 			pcWeaPonPth = string.Format(LANVAREX.TK2DResourcesPath.WeaponPath, selectedPcName, Singleton<EquipItemManager>.instance[0].name);

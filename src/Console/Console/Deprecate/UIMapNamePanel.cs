@@ -1,6 +1,5 @@
 using UnityEngine;
 using LANVAREX;
-using GameSettings;
 public class UIMapNamePanel : UIPanelBase
 {
     public float AppearTime = 1.0f;
@@ -122,7 +121,7 @@ public class UIMapNamePanel : UIPanelBase
                     {
                         Immortal<AudioManager>.instance.PlayBGM("BossStage_Intro", "BossStage_Loop", false);
                         
-                        Immortal<UtilManager>.instance.GameBackGroundFlowStart(_bMove:false, _fBgScrollSpeed:1.0f);
+                        Immortal<UtilManager>.instance.GameBackGroundFlowStart(false, 1.0f);
                         player.PlayRunAnimation();
                         
                         this.BitBallDelayClosePanel();
@@ -140,16 +139,16 @@ public class UIMapNamePanel : UIPanelBase
                 break;
 
             case BonusSelectType.EVENT_CRUSH_BOX:
-                Immortal<UtilManager>.instance.GameBackGroundFlowStart(_bMove:false, _fBgScrollSpeed:1.0f);
+                Immortal<UtilManager>.instance.GameBackGroundFlowStart(false, 1.0f);
                 player.PlayRunAnimation();
                 break;
 
             case BonusSelectType.None:
-                Immortal<UtilManager>.instance.GameBackGroundFlowStart(_bMove:false, _fBgScrollSpeed:1.0f);
+                Immortal<UtilManager>.instance.GameBackGroundFlowStart(false, 1.0f);
                 player.PlayRunAnimation();
             break;
             default: 
-                Immortal<UtilManager>.instance.GameBackGroundFlowStart(_bMove:false, _fBgScrollSpeed:1.0f);
+                Immortal<UtilManager>.instance.GameBackGroundFlowStart(false, 1.0f);
                 player.PlayRunAnimation();
             break;
         }

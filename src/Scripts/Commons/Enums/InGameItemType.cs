@@ -8,5 +8,7 @@ namespace LANVAREX
         IncreaseMoney,
         IncreaseScore,
         IncreaseAttack,
+
+        Tresure = (int)equipitemType.Treasure, // used as the treasure's equipment slot
     }
 }

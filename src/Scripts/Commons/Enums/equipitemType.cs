@@ -2,6 +2,7 @@ namespace LANVAREX
 {
     public enum equipitemType
     {
+        None = -1,
         Weapon,
         Armor,
         Treasure,

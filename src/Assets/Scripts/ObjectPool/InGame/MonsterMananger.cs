@@ -193,7 +193,7 @@ public class MonsterMananger : ObjectPoolBase<MonsterMananger>
         isStat = true;
     }
 
-    public void SummonMonster(Transform tran, bool isClear = false)
+    public void SummonMonster(Transform tran = null, bool isClear = false)
     {
         if(isClear)
         {

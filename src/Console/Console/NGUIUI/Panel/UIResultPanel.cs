@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using LANVAREX;
-using GameSettings;
 
 public class UIResultPanel : UIPanelBase
 {

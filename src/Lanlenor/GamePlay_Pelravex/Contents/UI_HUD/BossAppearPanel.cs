@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using PathologicalGames;
 
 public class UIBossAppearPanel : UIPanelBase
 {

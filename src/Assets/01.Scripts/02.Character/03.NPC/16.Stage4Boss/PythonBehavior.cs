@@ -396,7 +396,7 @@ public class PythonBehavior : BossBehavior {
             this.pythonBody.GetComponent<tk2dSpriteAnimator>().Stop();
 
             // 퀄리티 낮음
-            if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GameQuality.GAMEQUALITY_LOW)
+            if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GAME_QUALITY.LowQuality)
                 this.pythonBody.GetComponent<tk2dSprite>().SetSprite(39);
             // 퀄리티 보통,높음
             else

@@ -98,7 +98,7 @@ public class SnowManBehavior :  BossBehavior
 	// 텍스쳐 변경
 	public override void WarningPanelEndEventCall()
 	{
-		if (Singleton<DataManager>.instance.GETGameQuality == GameQualityType.LOW)
+		if (Singleton<DataManager>.instance.GETGameQuality == GAME_QUALITY.LowQuality)
 		{
 			GETSprite.SetSprite(36);
 		}
@@ -547,7 +547,7 @@ public class SnowManBehavior :  BossBehavior
 							
 							GETPushButton.SetActive(false);
 							
-							if(Singleton<DataManager>.instance.GETGameQuality == GameQualityType.LOW)
+							if(Singleton<DataManager>.instance.GETGameQuality == GAME_QUALITY.LowQuality)
 							{
 								GETSprite.SetSprite(4);
 							}
@@ -568,7 +568,7 @@ public class SnowManBehavior :  BossBehavior
 				
 				GETPushButton.SetActive(false);
 							
-				if(Singleton<DataManager>.instance.GETGameQuality == GameQualityType.LOW)
+				if(Singleton<DataManager>.instance.GETGameQuality == GAME_QUALITY.LowQuality)
 				{
 					GETSprite.SetSprite(4);
 				}

@@ -8,7 +8,7 @@ public class DTankAttackFairState : CharacterStateRoot {
 
 	public override void OnEnter(System.Action callback) {
 		base.OnEnter(callback);
-		gameObject.PlayAnimation("AttackFair");
+		TK2DHelper.PlayAnimation(gameObject, "AttackFair");
 	}
 
 	public override void OnLeave(System.Action callback) {

@@ -8,7 +8,7 @@ public class DTankAttackReadyState : CharacterStateRoot {
 
 	public override void OnEnter(System.Action callback) {
 		base.OnEnter(callback);
-		gameObject.PlayAnimation("AttackReady");
+		TK2DHelper.PlayAnimation(gameObject, "AttackReady");
 	}
 
 	public override void OnLeave(System.Action callback) {

@@ -24,7 +24,7 @@ public class DTankDieState : BossDieState {
 
 	protected override void BossDieEventStop() {
 		base.BossDieEventStop();
-		gameObject.PlayAnimation("DamagedCounter");
+		TK2DHelper.PlayAnimation(gameObject, "DamagedCounter");
 		EventAfterDieEventEnd();
 	}
 
@@ -60,7 +60,7 @@ public class DTankDieState : BossDieState {
 			rigidbody2D.isKinematic = true;
 		}
 
-		gameObject.PlayAnimation("Die");
+		TK2DHelper.PlayAnimation(gameObject, "Die");
 
 		PlayBossBombEvent(transform.position, 200, .2f, .16f, true);
 

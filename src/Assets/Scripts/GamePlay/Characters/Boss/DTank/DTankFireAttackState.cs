@@ -7,7 +7,7 @@ using UnityEngine;
 public class DTankFireAttackState : CharacterStateRoot {
 	public override void OnEnter(System.Action callback) {
 		base.OnEnter(callback);
-		gameObject.PlayAnimation("FireAttack");
+		TK2DHelper.PlayAnimation(gameObject, "FireAttack");
 	}
 
 	public override void OnLeave(System.Action callback) {

@@ -8,7 +8,7 @@ public class DTankLeftRunState : CharacterStateRoot {
 
 	public override void OnEnter(System.Action callback) {
 		base.OnEnter(callback);
-		gameObject.PlayAnimation("LeftRun");
+		TK2DHelper.PlayAnimation(gameObject, "LeftRun");
 	}
 
 	public override void OnLeave(System.Action callback) {

@@ -8,7 +8,7 @@ public class DongTakLazerAttackState : CharacterStateRoot {
 
 	public override void OnEnter(System.Action callback) {
 		base.OnEnter(callback);
-		gameObject.PlayAnimation("LazerAttack");
+		TK2DHelper.PlayAnimation(gameObject, "LazerAttack");
 	}
 
 	public override void OnLeave(System.Action callback) {

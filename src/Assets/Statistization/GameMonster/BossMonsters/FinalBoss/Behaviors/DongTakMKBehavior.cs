@@ -149,7 +149,7 @@ public class DongTakMKBehavior : BossBehavior
         {
             blackSilhouette = transform.FindChild(DONG_TAK_MK_BLACK).GetComponent<tk2dSprite>();
         }
-        if (Singleton<DataManager>.instance.GETGameQuality == EMGameQuality.HIGH)
+        if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GAME_QUALITY.HighQuality)
         {
             blackSilhouette.scale = Vector3.one * SCALE_IN_SCENE;
         }
@@ -158,12 +158,12 @@ public class DongTakMKBehavior : BossBehavior
         {
             eyesAnimator = transform.FindChild(DONG_TAK_MK_EYES).GetComponent<tk2dSpriteAnimator>();
         }
-        if (Singleton<DataManager>.instance.GETGameQuality == EMGameQuality.HIGH)
+        if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GAME_QUALITY.HighQuality)
         {
             eyesAnimator.Sprite.scale = Vector3.one * SCALE_IN_SCENE;
         }
         eyesAnimator.gameObject.SetActive(false);
-        if (Singleton<DataManager>.instance.GETGameQuality == EMGameQuality.HIGH)
+        if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GAME_QUALITY.HighQuality)
         {
             GETSprite.scale = Vector3.one * SCALE_IN_SCENE;
         }
@@ -296,7 +296,7 @@ public class DongTakMKBehavior : BossBehavior
         {
             isHideStateInCamera = false;
             playerYPos = Immortal<InGamePlayManager>.instance.GetPlayer.transform.position.y;
-            if (Singleton<DataManager>.instance.GETGameQuality == EMGameQuality.HIGH)
+            if (Singleton<DataManager>.instance.GETGameQuality == LANVAREX.GAME_QUALITY.HighQuality)
             {
                 GETAnimator.Sprite.scale = Vector3.one * (SCALE_IN_SCENE - 1);
             }

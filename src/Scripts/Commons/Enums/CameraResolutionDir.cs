@@ -1,0 +1,8 @@
+namespace LANVAREX
+{
+    public enum CameraResolutionDir
+    {
+        Dir_X,
+        Dir_Y
+    }
+}

@@ -1,0 +1,9 @@
+namespace LANVAREX
+{
+    public enum CameraShakeType
+    {
+        Roll,
+        Vertical,
+        Horizontal
+    }
+}
