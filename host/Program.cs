@@ -74,16 +74,18 @@ static class Program
 		try { return Assembly.Load("Game"); } catch { return null; }
 	}
 
-	/// <summary>Finds an active object by path from a root, by a path's tail, or by name.</summary>
+	/// <summary>Finds an active object by path from a root, by a path's tail, or by name; "PATH#2" takes the second match.</summary>
 	static GameObject FindObject(string path)
 	{
-		GameObject found = GameObject.Find(path);
-		if (found != null) return found;
+		int nth = 1;
+		int hash = path.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
+		else nth = 1;
 		foreach (GameObject root in Simulation.SceneObjects)
 		{
 			foreach (Transform t in root.GetComponentsInChildren<Transform>())
 			{
-				if (t.gameObject.activeInHierarchy && (t.name == path || PathOf(t).EndsWith("/" + path)))
+				if (t.gameObject.activeInHierarchy && (PathOf(t) == path || t.name == path || PathOf(t).EndsWith("/" + path)) && --nth == 0)
 					return t.gameObject;
 			}
 		}
@@ -172,9 +174,9 @@ static class Program
 			if (!t.gameObject.activeInHierarchy) continue;
 			List<string> parts = new List<string>();
 			UILabel label = t.GetComponent<UILabel>();
-			if (label != null && label.enabled) parts.Add("\"" + label.text + "\"");
+			if (label != null && label.enabled && label.alpha > 0f) parts.Add("\"" + label.text + "\"");
 			UISprite sprite = t.GetComponent<UISprite>();
-			if (sprite != null && sprite.enabled) parts.Add("sprite " + sprite.spriteName);
+			if (sprite != null && sprite.enabled && sprite.alpha > 0f) parts.Add("sprite " + sprite.spriteName);
 			UIButton button = t.GetComponent<UIButton>();
 			if (button != null) parts.Add(button.isEnabled ? "button" : "button (disabled)");
 			else if (t.GetComponent<UIEventListener>() != null) parts.Add("button");

@@ -260,6 +260,7 @@ public class UIToggle : MonoBehaviour
 	public UIWidget activeSprite;
 	public bool startsActive = false;
 	public bool optionCanBeNone = false;
+	public bool instantTween = false;
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	bool mIsActive = true;
@@ -311,7 +312,21 @@ public class UIToggle : MonoBehaviour
 		}
 
 		mIsActive = state;
-		if (activeSprite != null) activeSprite.alpha = state ? 1f : 0f;
+		if (activeSprite != null)
+		{
+			// NGUI fades the active sprite in and out over 0.15 s unless the change is instant.
+			if (instantTween) activeSprite.alpha = state ? 1f : 0f;
+			else
+			{
+				TweenAlpha fade = activeSprite.GetComponent<TweenAlpha>();
+				if (fade == null) fade = activeSprite.gameObject.AddComponent<TweenAlpha>();
+				fade.from = activeSprite.alpha;
+				fade.to = state ? 1f : 0f;
+				fade.duration = 0.15f;
+				fade.ResetToBeginning();
+				fade.PlayForward();
+			}
+		}
 
 		if (notify && current == null)
 		{
