@@ -167,7 +167,7 @@ public class UIEquipListBar : MonoBehaviour
 	void openMoreInformation ( GameObject go ) {
 		Debug.Log("装备名称：" + string.Format( DataKey.Level, mItemInfo.name ) + "  装备ID：" + mItemInfo.miValue[0] );
         mInfoPanel = Immortal<UIManager>.instance.ShowPanel ( itemType == equipitemType . Treasure ?
-            UI_PANEL . EQUIP_TREASURE_INFO_PANEL : UI_PANEL . EQUIP_WEAPON_INFO_PANEL, false ) as UIEquipItemInfoPanel;
+            UI_PANEL . CARDINFO_PANEL : UI_PANEL . EQUIPINFO_PANEL, false ) as UIEquipItemInfoPanel;
         
         if ( mInfoPanel != null )
             mInfoPanel.SetInfo ( itemType, mItemInfo, noBuyParent.activeSelf, this );

@@ -284,7 +284,11 @@ public class UIToggle : MonoBehaviour
 		if (mStarted) return;
 		mIsActive = !startsActive;
 		mStarted = true;
+		// the first state shows at once: NGUI fades only later changes
+		bool instant = instantTween;
+		instantTween = true;
 		Set(startsActive, false);
+		instantTween = instant;
 	}
 
 	void OnClick ()

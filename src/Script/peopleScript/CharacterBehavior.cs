@@ -312,6 +312,7 @@ public class CharacterBehavior : MonoBehaviour
 	/// </summary>
 	public virtual void Action(CharacterAction NewAction, System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> animationComplete = null, System.Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> animationTrigger = null)
 	{
+		if (!playerActions.Contains(NewAction)) return;
 		tk2dSpriteAnimator animator = GETAnimator;
 		if (animator)
 		{

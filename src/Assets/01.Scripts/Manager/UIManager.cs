@@ -58,7 +58,7 @@ public class UIManager : Immortal<UIManager> {
                         Singleton<DataManager>.instance.SaveData(DataKey.Mandu, mandu);
                         return;
                     }
-                    ManduTimeCount(Mandu_Time);
+                    ManduTimeCount(Common.MANDUBACK_TIME - Mandu_Time);
                     
                 }
                 else
@@ -132,7 +132,7 @@ public class UIManager : Immortal<UIManager> {
 		{
 			CheckUIRoot ();
 
-			if (curPanel == panel)
+			if (curPanel == panel && activePanel.ContainsKey (panel) && activePanel [panel] != null)
 			{
 				return null;
 			}

@@ -536,7 +536,7 @@ public class DataManager : Singleton<DataManager>
 
     public void SubHaveID(equipitemType type, EquipItemInfo info)
     {
-        if (info != null && type != equipitemType.None)
+        if (info != null && HaveEquipmentDictionary.ContainsKey(type))
         {
             HaveEquipmentDictionary[type].Remove(info.miValue[0]);
         }

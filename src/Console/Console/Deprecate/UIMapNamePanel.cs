@@ -79,11 +79,11 @@ public class UIMapNamePanel : UIPanelBase
 
         if(chapter == 0)
         {
-            loadedTexture = Resources.Load(string.Format(NGUIResourcesPath.NGUIMapNamePath, 1, stage)) as Texture2D;
+            loadedTexture = Resources.Load(string.Format(NGUIResourcesPath.NGUIMapNamePath, 1, stage), typeof(Texture2D)) as Texture2D;
         }
         else
         {
-            loadedTexture = Resources.Load(string.Format(NGUIResourcesPath.NGUIMapNamePath, chapter, stage)) as Texture2D;
+            loadedTexture = Resources.Load(string.Format(NGUIResourcesPath.NGUIMapNamePath, chapter, stage), typeof(Texture2D)) as Texture2D;
         }
                                                                                                                                                                                                     
         return  Sprite.Create(loadedTexture, new Rect(0.0f, 0.0f, loadedTexture.width, loadedTexture.height), Vector2.one * 0.5f);

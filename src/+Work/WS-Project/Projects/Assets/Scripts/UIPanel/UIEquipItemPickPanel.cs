@@ -53,6 +53,7 @@ public class UIEquipItemPickPanel : UIPanelBase {
 		for(int i = 0 ; i < length;i++)
 		{
 			int count = dmna.GetIntData(m_TickeyKeys[i]);
+			m_isTickets[i] = count > 0;
 			m_TicketObjects[i].SetActive(count>0);
 			m_CountLabels[i].text = (count > 0 ? count : m_useJewel[i]).ToString();
 		}
@@ -80,7 +81,7 @@ public class UIEquipItemPickPanel : UIPanelBase {
 		string type = go.name;
 		bool isCard = type.Contains("Card");
 		bool isQuality = type.Contains("Quality");
-		UI_PANEL panel = isCard?UI_PANEL.CARDGACHA_PANEL:UI_PANEL.EQUIPGACHA_PANEL;
+		UI_PANEL panel = isCard?UI_PANEL.CARDPICKRESUTL_PANEL:UI_PANEL.EQUOPPICKRESULT_PANEL;
 		int ticketIdx = (isCard?2:0)+(isQuality?1:0);
 
 
@@ -101,12 +102,10 @@ public class UIEquipItemPickPanel : UIPanelBase {
 			}
 			Singleton<DataManager>.instance.SaveData(m_TickeyKeys[ticketIdx],0);
 		}
-		else if(m_isTickets[ticketIdx])
-		{
-			Singleton<DataManager>.instance.AddIntData(m_TickeyKeys[ticketIdx],-1);
-		}
-		else if(Singleton<PlayerAccountManager>.instance.isEnoughJewel(m_useJewel[ticketIdx]))
+		else if(m_isTickets[ticketIdx] || Singleton<PlayerAccountManager>.instance.isEnoughJewel(m_useJewel[ticketIdx]))
 		{					
+			if(m_isTickets[ticketIdx])
+				Singleton<DataManager>.instance.AddIntData(m_TickeyKeys[ticketIdx],-1);
             UIPanelBase p = Immortal<UIManager>.instance.ShowPanel(panel);
 			if(p)
 				p.SendMessage("setQuality", isQuality, SendMessageOptions.DontRequireReceiver);
