@@ -308,13 +308,16 @@ namespace UnityEngine
 			return new Vector2(-left, 0f);
 		}
 
+		// As Box2D: the move and the stopping impulse are shared by inverse mass (a light body barely moves a heavy one);
+		// static and kinematic bodies have none.
 		static void Separate(Collider2D a, Rigidbody2D ra, Collider2D b, Rigidbody2D rb, Vector2 push)
 		{
-			bool da = ra != null && ra.Dynamic, db = rb != null && rb.Dynamic;
-			float shareA = da && db ? 0.5f : (da ? 1f : 0f), shareB = 1f - shareA;
+			float ia = ra != null && ra.Dynamic ? 1f / Mathf.Max(ra.mass, 1E-04f) : 0f, ib = rb != null && rb.Dynamic ? 1f / Mathf.Max(rb.mass, 1E-04f) : 0f;
 			Vector2 n = push.normalized;
-			if (da) { ra.position = ra.position - push * shareA; float v = Vector2.Dot(ra.velocity, n); if (v > 0f) ra.velocity -= n * v; }
-			if (db) { rb.position = rb.position + push * shareB; float v = Vector2.Dot(rb.velocity, n); if (v < 0f) rb.velocity -= n * v; }
+			float approach = Vector2.Dot((ib > 0f ? rb.velocity : Vector2.zero) - (ia > 0f ? ra.velocity : Vector2.zero), n);
+			float j = approach < 0f ? -approach / (ia + ib) : 0f;
+			if (ia > 0f) { ra.position = ra.position - push * (ia / (ia + ib)); ra.velocity -= n * (j * ia); }
+			if (ib > 0f) { rb.position = rb.position + push * (ib / (ia + ib)); rb.velocity += n * (j * ib); }
 		}
 
 		// --- queries ---

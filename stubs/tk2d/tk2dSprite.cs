@@ -107,11 +107,13 @@ public class tk2dBaseSprite : MonoBehaviour
 	public void SetSprite(int newSpriteId)
 	{
 		spriteId = newSpriteId;
+		UpdateCollider();
 	}
 
 	public void SetSprite(string spriteName)
 	{
 		spriteId = GetSpriteIdByName(spriteName);
+		UpdateCollider();
 	}
 
 	public void SetSprite(tk2dSpriteCollectionData newCollection, int newSpriteId)
@@ -121,6 +123,30 @@ public class tk2dBaseSprite : MonoBehaviour
 			collection = newCollection;
 		}
 		spriteId = newSpriteId;
+		UpdateCollider();
+	}
+
+	void Awake()
+	{
+		UpdateCollider();
+	}
+
+	// As 2D Toolkit does on a sprite change: the definition's box (centre, half extents) becomes the object's
+	// BoxCollider2D, a definition without a collider switches it off, an unset one leaves it alone.
+	void UpdateCollider()
+	{
+		tk2dSpriteDefinition def = CurrentSprite;
+		BoxCollider2D box = def != null && def.colliderType != tk2dSpriteDefinition.ColliderType.Unset ? GetComponent<BoxCollider2D>() : null;
+		if (box == null)
+		{
+			return;
+		}
+		box.enabled = def.colliderType == tk2dSpriteDefinition.ColliderType.Box && def.colliderVertices.Length >= 2;
+		if (box.enabled)
+		{
+			box.offset = new Vector2(def.colliderVertices[0].x, def.colliderVertices[0].y);
+			box.size = new Vector2(def.colliderVertices[1].x * 2f, def.colliderVertices[1].y * 2f);
+		}
 	}
 
 	// Rebuilds the mesh in 2D Toolkit; there is no mesh here.

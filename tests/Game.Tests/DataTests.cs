@@ -19,19 +19,7 @@ public class DataTests : GameTest
 
 	public DataTests()
 	{
-		// The managers are process-wide Singleton<T>s that cache the save (levels, equipment, money, commands):
-		// make them anew so that each test starts as a fresh install does.
-		Fresh<DataManager>();
-		Fresh<PlayerAccountManager>();
-		Fresh<EquipItemManager>();
-		Fresh<CommandManager>();
 		data = Singleton<DataManager>.instance;
-	}
-
-	static void Fresh<T>()
-	{
-		typeof(Singleton<T>).GetProperty("instance", BindingFlags.Public | BindingFlags.Static)
-			.SetValue(null, Activator.CreateInstance(typeof(T), true));
 	}
 
 	/// <summary>Every (chapter, stage) the stage select offers: the tutorial stage 0-1 and chapters 1..10, stages 1..7 (1-1 is 0-1).</summary>

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -16,6 +17,19 @@ public abstract class GameTest : IDisposable
 	{
 		Simulation.Reset();
 		PlayerPrefs.FilePath = savePath;
+		// The managers are process-wide Singleton<T>s that cache the save (levels, equipment, money, quests, commands):
+		// make them anew so that each test starts as a fresh install does.
+		Fresh<DataManager>();
+		Fresh<PlayerAccountManager>();
+		Fresh<EquipItemManager>();
+		Fresh<QuestManager>();
+		Fresh<CommandManager>();
+	}
+
+	static void Fresh<T>()
+	{
+		typeof(Singleton<T>).GetProperty("instance", BindingFlags.Public | BindingFlags.Static)
+			.SetValue(null, Activator.CreateInstance(typeof(T), true));
 	}
 
 	/// <summary>The first scene: one object carrying UIStateManager, as the host makes it.</summary>

@@ -74,6 +74,6 @@ public class BarricadeHurdleBaseBahaviorInfo : BarricadeBaseInfo
 	/// <param name='isPlayer'>Is player.</param>
 	protected void HurdleCollisionEvent(GameObject go, bool isPlayer = true)
 	{
-		go.SendMessage("TakeDamaged", m_iDamage * (isPlayer == true ? HurdleReceiveDecreaseDamagePercent : 1f) , SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("TakeDamaged", (int)(m_iDamage * (isPlayer == true ? HurdleReceiveDecreaseDamagePercent : 1f)) , SendMessageOptions.DontRequireReceiver);
 	}
 }

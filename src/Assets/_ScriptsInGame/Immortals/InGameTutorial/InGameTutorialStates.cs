@@ -437,6 +437,7 @@ public class InGameTutorialStates : Immortal<InGameTutorialStates>
 		
 		while (tank.DieConfirm() == false)
 		{
+			if (Time.frameCount % 60 == 0) Debug.Log("TUTDBG hp " + tank.GETStatInfo.health + " state " + tank.GETCurrentState + " x " + tank.transform.position.x);
 			yield return null;
 		}
 		
