@@ -47,7 +47,7 @@ namespace UnityEngine
 
 		internal bool Dynamic { get { return !isKinematic && simulated; } }
 
-		internal void Integrate(float dt)
+		internal void Integrate(float dt, bool lastSubstep = true)
 		{
 			if (!simulated || sleeping) { force = Vector2.zero; return; }
 			if (!isKinematic)
@@ -55,7 +55,7 @@ namespace UnityEngine
 				velocity += (Physics2D.gravity * gravityScale + force / mass) * dt;
 				if (drag > 0f) velocity *= 1f / (1f + dt * drag);
 			}
-			force = Vector2.zero;
+			if (lastSubstep) force = Vector2.zero;
 			if (velocity.x != 0f || velocity.y != 0f)
 			{
 				Vector3 p = transform.position;
@@ -202,30 +202,37 @@ namespace UnityEngine
 			List<Collider2D> live = new List<Collider2D>();
 			List<Rigidbody2D> owners = new List<Rigidbody2D>();
 			foreach (Collider2D c in colliders) if (c.Live) live.Add(c);
+			float fastest = 0f;
 			foreach (GameObject go in Engine.objects.ToArray())
 			{
 				if (go.destroyed || !go.activeInHierarchy) continue;
 				Rigidbody2D rb = go.GetComponent<Rigidbody2D>();
-				if (rb != null && bodies.Add(rb)) rb.Integrate(dt);
+				if (rb != null && bodies.Add(rb) && rb.simulated) fastest = Mathf.Max(fastest, (rb.velocity + gravity * (rb.isKinematic ? 0f : rb.gravityScale) * dt).magnitude * dt);
 			}
 			foreach (Collider2D c in live) owners.Add(c.attachedRigidbody);
 
+			// Box2D sweeps fast bodies (no tunnelling through thin ground): here, sub-steps of at most a quarter unit.
+			int steps = Mathf.Clamp(Mathf.CeilToInt(fastest / 0.25f), 1, 32);
 			HashSet<Pair> now = new HashSet<Pair>();
-			for (int i = 0; i < live.Count; i++)
-				for (int j = i + 1; j < live.Count; j++)
-				{
-					Collider2D a = live[i], b = live[j];
-					Rigidbody2D ra = owners[i], rbb = owners[j];
-					if (ra == rbb) continue;
-					if (!((ra != null && ra.Dynamic) || (rbb != null && rbb.Dynamic))) continue;
-					if (ignore[a.go.layer & 31, b.go.layer & 31]) continue;
-					Vector2 push;
-					if (!Overlap(a, b, out push)) continue;
-					Pair p = Order(a, b, a.isTrigger || b.isTrigger);
-					if (ignoredPairs.Contains(p)) continue;
-					now.Add(p);
-					if (!p.trigger) Separate(a, ra, b, rbb, push);
-				}
+			for (int step = 1; step <= steps; step++)
+			{
+				foreach (Rigidbody2D rb in bodies) rb.Integrate(dt / steps, step == steps);
+				for (int i = 0; i < live.Count; i++)
+					for (int j = i + 1; j < live.Count; j++)
+					{
+						Collider2D a = live[i], b = live[j];
+						Rigidbody2D ra = owners[i], rbb = owners[j];
+						if (ra == rbb) continue;
+						if (!((ra != null && ra.Dynamic) || (rbb != null && rbb.Dynamic))) continue;
+						if (ignore[a.go.layer & 31, b.go.layer & 31]) continue;
+						Vector2 push;
+						if (!Overlap(a, b, out push)) continue;
+						Pair p = Order(a, b, a.isTrigger || b.isTrigger);
+						if (ignoredPairs.Contains(p)) continue;
+						now.Add(p);
+						if (!p.trigger) Separate(a, ra, b, rbb, push);
+					}
+			}
 
 			List<Pair> entered = new List<Pair>(), stayed = new List<Pair>(), exited = new List<Pair>();
 			foreach (Pair p in now) (touching.Contains(p) ? stayed : entered).Add(p);

@@ -1056,7 +1056,7 @@ public class PCBehavior : CharacterBehavior
     private void ContinueCloseEvent(GameObject go)
     {
         Debug.Log("Close Event : stop game died");
-        Immortal<UIManager>.instance.ShowPanel(UI_PANEL.RESULT_PANEL, true, true);
+        Immortal<UIStateManager>.instance.ActionEvent(UIStateManager.UI_ACTION.ACTION_NEXT);
         Singleton<CommandManager>.instance.Excute(UIResultPanel.ResultFail);
     }
 

@@ -506,7 +506,6 @@ public class UITutorial : UIPanelBase
     private void TouchSealOn()
     {
         CancelInvoke("TouchSealOn");
-        Debug.Log("TUTDBG TouchSealOn idx=" + Singleton<DataManager>.instance.GetNewTutorialCurrentIndex() + " t=" + Time.time);
         isHelpTextPlaying = false;
 
         //튜토리얼 종료시점

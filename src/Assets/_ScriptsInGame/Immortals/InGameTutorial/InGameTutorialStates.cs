@@ -389,10 +389,8 @@ public class InGameTutorialStates : Immortal<InGameTutorialStates>
 		
 		Vector3 addPos = Vector3.left * 3f + Vector3.down * 2f;
 		
-		Debug.Log("TUTDBG dash trigger on t=" + Time.time + " tank=" + tank.transform.position);
 		while (eventTrigger.gameObject.activeSelf)
 		{
-			if (Time.frameCount % 5 == 0) Debug.Log("TUTDBG trig " + eventTrigger.position + " tank=" + tank.transform.position);
 			SetEventTrigger(tank.gameObject, addPos);
 			yield return null;
 		}
@@ -437,7 +435,6 @@ public class InGameTutorialStates : Immortal<InGameTutorialStates>
 		
 		while (tank.DieConfirm() == false)
 		{
-			if (Time.frameCount % 60 == 0) Debug.Log("TUTDBG hp " + tank.GETStatInfo.health + " state " + tank.GETCurrentState + " x " + tank.transform.position.x);
 			yield return null;
 		}
 		

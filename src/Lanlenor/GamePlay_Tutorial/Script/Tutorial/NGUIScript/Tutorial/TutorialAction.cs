@@ -10,7 +10,6 @@ public class TutorialAction : Immortal<TutorialAction>
     #region Action
     public void TutorialStateAction()
     {
-        Debug.Log("TUTDBG action idx=" + Singleton<DataManager>.instance.GetNewTutorialCurrentIndex() + " delay=" + isDelayBtnClick + " t=" + Time.time);
         if (Singleton<DataManager>.instance.GETGameMode == LANVAREX.GameMode.Infinity)
         {
             return;

@@ -158,7 +158,6 @@ public class PCWeaponBehavior : MonoBehaviour
 
 		int otherLayer = other.gameObject.layer;
 		string animationName = GETWeaponAnimator.CurrentClip.name;
-		Debug.Log("TUTDBG weapon hit " + other.name + " layer " + otherLayer + " clip " + animationName + " t=" + Time.time);
 		if(otherLayer == LayerNumber.NPCGEffectLayer)
 		{
 			if(other.GetComponent<BitBallBehavior>() == null)
