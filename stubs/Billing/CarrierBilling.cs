@@ -34,7 +34,8 @@ namespace Billing
 			int[] stages = new int[10 * StagesPerChapter];
 			for (int i = 0; i < stages.Length; i++)
 			{
-				stages[i] = 200;
+				// the game reads a stage price of 100 or more as coins: the last stages of a chapter open for 500 coins
+				stages[i] = i % StagesPerChapter < 4 ? 200 : 50000;
 			}
 			prices["price_stage"] = stages;
 			return prices;
