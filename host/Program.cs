@@ -177,6 +177,8 @@ static class Program
 			if (label != null && label.enabled && label.alpha > 0f) parts.Add("\"" + label.text + "\"");
 			UISprite sprite = t.GetComponent<UISprite>();
 			if (sprite != null && sprite.enabled && sprite.alpha > 0f) parts.Add("sprite " + sprite.spriteName);
+			UI2DSprite picture = t.GetComponent<UI2DSprite>();
+			if (picture != null && picture.enabled && picture.sprite2D != null) parts.Add("picture " + picture.sprite2D.name);
 			UIButton button = t.GetComponent<UIButton>();
 			if (button != null) parts.Add(button.isEnabled ? "button" : "button (disabled)");
 			else if (t.GetComponent<UIEventListener>() != null) parts.Add("button");
