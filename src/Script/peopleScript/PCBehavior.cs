@@ -1024,7 +1024,7 @@ public class PCBehavior : CharacterBehavior
         {
             Debug.Log("pay fail");
 
-            Immortal<UIManager>.instance.ShowPanel(UI_PANEL.RESULT_PANEL, true, true);
+            Immortal<UIStateManager>.instance.ActionEvent(UIStateManager.UI_ACTION.ACTION_NEXT);
             Singleton<CommandManager>.instance.Excute(UIResultPanel.ResultFail);
         }
     }
