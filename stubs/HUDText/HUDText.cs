@@ -1,7 +1,7 @@
 // Stand-in for Tasharen's HUD Text add-on for NGUI: HUDText (floating damage/heal texts: each Add shows an entry that
 // stays for its time, then fades out over fadeTime; numbers of one colour added while the last such entry still
 // stays are summed into it), HUDRoot (HUDRoot.go, the object the HUD texts live under) and UIFollowTarget (keeps its
-// object over a world-space target). Nothing is drawn; the shown texts can be read from HUDText.texts.
+// object over a world-space target). Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +11,6 @@ public class HUDText : MonoBehaviour
 	{
 		public float time;
 		public float stay;
-		public string text;
 		public float number;
 		public bool isNumber;
 		public Color color;
@@ -20,25 +19,6 @@ public class HUDText : MonoBehaviour
 	public float fadeTime = 1f;
 
 	List<Entry> entries = new List<Entry>();
-
-	public bool isVisible
-	{
-		get { return entries.Count != 0; }
-	}
-
-	// What is shown now, newest last.
-	public List<string> texts
-	{
-		get
-		{
-			List<string> list = new List<string>();
-			foreach (Entry e in entries)
-			{
-				list.Add(e.text);
-			}
-			return list;
-		}
-	}
 
 	public void Add(object obj, Color c, float stayDuration)
 	{
@@ -57,7 +37,6 @@ public class HUDText : MonoBehaviour
 				if (old.isNumber && old.color == c && now < old.time + old.stay)
 				{
 					old.number += value;
-					old.text = NumberText(old.number);
 					old.time = now;
 					return;
 				}
@@ -71,19 +50,8 @@ public class HUDText : MonoBehaviour
 		if (isNumber)
 		{
 			e.number = System.Convert.ToSingle(obj);
-			e.text = NumberText(e.number);
-		}
-		else
-		{
-			e.text = obj != null ? obj.ToString() : "";
 		}
 		entries.Add(e);
-	}
-
-	static string NumberText(float value)
-	{
-		int rounded = Mathf.RoundToInt(value);
-		return rounded > 0 ? "+" + rounded : rounded.ToString();
 	}
 
 	void Update()

@@ -1,7 +1,7 @@
 // Stand-in for NGUI's input side: EventDelegate, UIEventListener (with the project's SetOnClickEvent and
 // setButtonFunction), UIButtonColor, UIButton (with the project's UpdateColor), UIImageButton and UIToggle.
-// They react to the messages NGUI's camera sends to the touched object (OnPress, OnClick, OnHover, OnSelect,
-// OnDoubleClick, OnDrag); here the host sends them with SendMessage.
+// They react to the messages NGUI's camera sends to the touched object (OnPress, OnClick); here the host sends them
+// with SendMessage.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -58,21 +58,12 @@ public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
 	public delegate void BoolDelegate(GameObject go, bool state);
-	public delegate void VectorDelegate(GameObject go, Vector2 delta);
 
 	public VoidDelegate onClick;
-	public VoidDelegate onDoubleClick;
 	public BoolDelegate onPress;
-	public BoolDelegate onHover;
-	public BoolDelegate onSelect;
-	public VectorDelegate onDrag;
 
 	void OnClick () { if (onClick != null) onClick(gameObject); }
-	void OnDoubleClick () { if (onDoubleClick != null) onDoubleClick(gameObject); }
 	void OnPress (bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
-	void OnHover (bool isOver) { if (onHover != null) onHover(gameObject, isOver); }
-	void OnSelect (bool selected) { if (onSelect != null) onSelect(gameObject, selected); }
-	void OnDrag (Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
 
 	/// The object's listener, added if it has none.
 	public static UIEventListener Get (GameObject go)
@@ -105,11 +96,10 @@ public class UIEventListener : MonoBehaviour
 	}
 }
 
-/// Tints the target widget by state: normal, hovered, pressed, disabled.
+/// Tints the target widget by state: normal, pressed, disabled.
 public class UIButtonColor : MonoBehaviour
 {
 	public GameObject tweenTarget;
-	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = Color.grey;
 
@@ -123,9 +113,6 @@ public class UIButtonColor : MonoBehaviour
 		set { Init(); mDefaultColor = value; }
 	}
 
-	/// The widget whose colour shows the state (the target object's, else this object's).
-	public UIWidget targetWidget { get { Init(); return mWidget; } }
-
 	protected void Init ()
 	{
 		if (mInitDone) return;
@@ -138,19 +125,22 @@ public class UIButtonColor : MonoBehaviour
 	/// Enabled: the behaviour is on and the collider (if any) takes touches.
 	public virtual bool isEnabled
 	{
-		get
-		{
-			if (!enabled) return false;
-			Collider col = GetComponent<Collider>();
-			return col == null || col.enabled;
-		}
-		set
-		{
-			Collider col = GetComponent<Collider>();
-			if (col != null) col.enabled = value;
-			else enabled = value;
-			UpdateColor(value, false);
-		}
+		get { return Touchable(this); }
+		set { SetTouchable(this, value); UpdateColor(value, false); }
+	}
+
+	internal static bool Touchable (MonoBehaviour b)
+	{
+		if (!b.enabled) return false;
+		Collider col = b.GetComponent<Collider>();
+		return col == null || col.enabled;
+	}
+
+	internal static void SetTouchable (MonoBehaviour b, bool value)
+	{
+		Collider col = b.GetComponent<Collider>();
+		if (col != null) col.enabled = value;
+		else b.enabled = value;
 	}
 
 	protected void SetColor (Color c)
@@ -164,12 +154,6 @@ public class UIButtonColor : MonoBehaviour
 	{
 		if (!isEnabled) return;
 		SetColor(isPressed ? pressed : defaultColor);
-	}
-
-	protected void OnHover (bool isOver)
-	{
-		if (!isEnabled) return;
-		SetColor(isOver ? hover : defaultColor);
 	}
 
 	/// Shows the enabled or disabled colour (the project's addition); the change is immediate either way.
@@ -194,30 +178,18 @@ public class UIButton : UIButtonColor
 	}
 }
 
-/// Swaps the target sprite's name by state: normal, hover, pressed, disabled.
+/// Swaps the target sprite's name by state: normal, pressed, disabled.
 public class UIImageButton : MonoBehaviour
 {
 	public UISprite target;
 	public string normalSprite = "";
-	public string hoverSprite = "";
 	public string pressedSprite = "";
 	public string disabledSprite = "";
 
 	public bool isEnabled
 	{
-		get
-		{
-			if (!enabled) return false;
-			Collider col = GetComponent<Collider>();
-			return col == null || col.enabled;
-		}
-		set
-		{
-			Collider col = GetComponent<Collider>();
-			if (col != null) col.enabled = value;
-			else enabled = value;
-			UpdateImage();
-		}
+		get { return UIButtonColor.Touchable(this); }
+		set { UIButtonColor.SetTouchable(this, value); UpdateImage(); }
 	}
 
 	void OnEnable () { UpdateImage(); }
@@ -239,13 +211,6 @@ public class UIImageButton : MonoBehaviour
 		if (!isEnabled) return;
 		if (target == null) target = GetComponentInChildren<UISprite>();
 		SetSprite(isPressed ? pressedSprite : normalSprite);
-	}
-
-	void OnHover (bool isOver)
-	{
-		if (!isEnabled) return;
-		if (target == null) target = GetComponentInChildren<UISprite>();
-		SetSprite(isOver ? hoverSprite : normalSprite);
 	}
 }
 

@@ -49,12 +49,6 @@ public abstract class UITweener : MonoBehaviour
 		}
 	}
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	protected void Update ()
 	{
 		float delta = ignoreTimeScale ? RealTime.deltaTime : Time.deltaTime;
@@ -288,8 +282,6 @@ public class UISpriteAnimation : MonoBehaviour
 	{
 		get { if (mSprite == null) mSprite = GetComponent<UISprite>(); return mSprite; }
 	}
-
-	public bool isPlaying { get { return mActive; } }
 
 	void Start () { RebuildSpriteList(); }
 

@@ -47,8 +47,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool isStatic { get; set; }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -92,9 +90,7 @@ namespace UnityEngine
 			return null;
 		}
 		public T[] GetComponents<T>() { List<T> l = new List<T>(); Collect(this, typeof(T), l, false, true); return l.ToArray(); }
-		public Component[] GetComponents(Type type) { List<Component> l = new List<Component>(); Collect(this, type, l, false, true); return l.ToArray(); }
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
@@ -104,21 +100,6 @@ namespace UnityEngine
 		}
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> l = new List<T>(); Collect(this, typeof(T), l, true, includeInactive); return l.ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			List<Component> l = new List<Component>(); Collect(this, type, l, true, includeInactive); return l.ToArray();
-		}
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = trans; t != null; t = t.parentT)
-			{
-				if (!t.go.activeInHierarchy) continue;
-				Component c = t.go.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
 
 		// Depth first, the object itself first; inactive objects are skipped unless asked for (as Unity does).
 		static void Collect<T>(GameObject go, Type type, List<T> into, bool children, bool includeInactive)
@@ -135,8 +116,6 @@ namespace UnityEngine
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		// --- messages (sent to every MonoBehaviour on the object, enabled or not; not to inactive objects) ---
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -147,8 +126,6 @@ namespace UnityEngine
 			bool got = Engine.SendToObject(this, methodName, value);
 			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
-		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
@@ -156,8 +133,6 @@ namespace UnityEngine
 			for (Transform t = trans; t != null; t = t.parentT) got |= Engine.SendToObject(t.go, methodName, value);
 			if (!got && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver! (" + name + ")");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
@@ -207,15 +182,5 @@ namespace UnityEngine
 			foreach (GameObject go in Engine.objects.ToArray()) if (!go.destroyed && go.tag == tag && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> l = new List<GameObject>();
-			foreach (GameObject go in Engine.objects.ToArray()) if (!go.destroyed && go.tag == tag && go.activeInHierarchy) l.Add(go);
-			return l.ToArray();
-		}
-
-		public static GameObject CreatePrimitive(PrimitiveType type) { return new GameObject(type.ToString()); }
 	}
-
-	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's 2D physics (Box2D underneath in Unity), kept plain: box and circle colliders as axis-aligned
 // shapes (offset, size, radius, scaled by the transform), Rigidbody2D with gravity, velocity, forces and isKinematic,
 // the layer collision matrix, trigger/collision messages (as Box2D: a pair needs a dynamic body on one side), a simple
-// push-out for solid contacts, and the queries the code calls (Linecast, Raycast, OverlapCircle, OverlapPoint).
+// push-out for solid contacts, and the query the code calls (Linecast).
 using System;
 using System.Collections.Generic;
 
@@ -10,7 +10,6 @@ namespace UnityEngine
 	public enum ForceMode2D { Force = 0, Impulse = 1 }
 	public enum RigidbodyInterpolation2D { None = 0, Interpolate = 1, Extrapolate = 2 }
 	public enum CollisionDetectionMode2D { None = 0, Discrete = 0, Continuous = 1 }
-	public enum RigidbodySleepMode2D { NeverSleep = 0, StartAwake = 1, StartAsleep = 2 }
 
 	public class Rigidbody2D : Component
 	{
@@ -18,20 +17,17 @@ namespace UnityEngine
 		public float angularVelocity;
 		public float gravityScale = 1f;
 		public float mass = 1f;
-		public float drag, angularDrag = 0.05f;
+		public float drag;
 		public bool isKinematic;
 		public bool fixedAngle;
 		public bool simulated = true;
 		public RigidbodyInterpolation2D interpolation;
 		public CollisionDetectionMode2D collisionDetectionMode;
-		public RigidbodySleepMode2D sleepMode = RigidbodySleepMode2D.StartAwake;
 		internal Vector2 force;
 		bool sleeping;
 
 		public Vector2 position { get { return transform.position; } set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); } }
 		public float rotation { get { return transform.eulerAngles.z; } set { Vector3 e = transform.eulerAngles; transform.eulerAngles = new Vector3(e.x, e.y, value); } }
-		public void MovePosition(Vector2 p) { position = p; }
-		public void MoveRotation(float angle) { rotation = angle; }
 		public void AddForce(Vector2 f) { AddForce(f, ForceMode2D.Force); }
 		public void AddForce(Vector2 f, ForceMode2D mode)
 		{
@@ -39,11 +35,6 @@ namespace UnityEngine
 			if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
 			sleeping = false;
 		}
-		public void AddTorque(float torque) { if (!isKinematic) angularVelocity += torque / mass * Mathf.Rad2Deg * Time.fixedDeltaTime; }
-		public void Sleep() { sleeping = true; velocity = Vector2.zero; angularVelocity = 0f; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-		public bool IsAwake() { return !sleeping; }
 
 		internal bool Dynamic { get { return !isKinematic && simulated; } }
 
@@ -70,7 +61,6 @@ namespace UnityEngine
 		public bool isTrigger;
 		public Vector2 offset;
 		public Vector2 center { get { return offset; } set { offset = value; } }
-		public bool usedByEffector { get; set; }
 
 		public Rigidbody2D attachedRigidbody
 		{
@@ -84,8 +74,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public Bounds bounds { get { Vector2 min, max; Box(out min, out max); return new Bounds((Vector3)((min + max) * 0.5f), (Vector3)(max - min)); } }
-		public bool OverlapPoint(Vector2 p) { return Physics2D.Contains(this, p); }
 		internal bool Live { get { return enabledFlag && !destroyed && go.activeInHierarchy; } }
 		internal Vector2 WorldCenter { get { return transform.TransformPoint(new Vector3(offset.x, offset.y, 0f)); } }
 		internal abstract void Box(out Vector2 min, out Vector2 max);
@@ -114,12 +102,9 @@ namespace UnityEngine
 		}
 	}
 
-	public class PolygonCollider2D : BoxCollider2D { }
-	public class EdgeCollider2D : BoxCollider2D { }
-
 	public struct ContactPoint2D
 	{
-		public Vector2 point, normal;
+		public Vector2 point;
 		public Collider2D collider, otherCollider;
 	}
 
@@ -131,7 +116,6 @@ namespace UnityEngine
 		public Vector2 relativeVelocity { get; internal set; }
 		public bool enabled { get { return true; } }
 		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
 	public struct RaycastHit2D
@@ -139,17 +123,13 @@ namespace UnityEngine
 		public Vector2 point, normal, centroid;
 		public float distance, fraction;
 		public Collider2D collider { get; internal set; }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
 	{
-		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = -5, AllLayers = -1;
 		public static Vector2 gravity = new Vector2(0f, -9.81f);
 		public static bool raycastsHitTriggers = true;
-		public static bool queriesHitTriggers { get { return raycastsHitTriggers; } set { raycastsHitTriggers = value; } }
 
 		internal static List<Collider2D> colliders = new List<Collider2D>();
 		static bool[,] ignore = new bool[32, 32];
@@ -169,14 +149,6 @@ namespace UnityEngine
 			if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31) { Debug.LogError("IgnoreLayerCollision: layer numbers must be between 0 and 31"); return; }
 			ignore[layer1, layer2] = ignore[layer2, layer1] = ignoreIt;
 		}
-		public static bool GetIgnoreLayerCollision(int layer1, int layer2) { return ignore[layer1, layer2]; }
-		public static void IgnoreCollision(Collider2D a, Collider2D b) { IgnoreCollision(a, b, true); }
-		static HashSet<Pair> ignoredPairs = new HashSet<Pair>();
-		public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignoreIt)
-		{
-			Pair p = Order(a, b, false);
-			if (ignoreIt) ignoredPairs.Add(p); else ignoredPairs.Remove(p);
-		}
 
 		static Pair Order(Collider2D a, Collider2D b, bool trigger)
 		{
@@ -190,7 +162,6 @@ namespace UnityEngine
 		{
 			colliders.Clear();
 			touching.Clear();
-			ignoredPairs.Clear();
 			ignore = new bool[32, 32];
 			gravity = new Vector2(0f, -9.81f);
 		}
@@ -228,7 +199,6 @@ namespace UnityEngine
 						Vector2 push;
 						if (!Overlap(a, b, out push)) continue;
 						Pair p = Order(a, b, a.isTrigger || b.isTrigger);
-						if (ignoredPairs.Contains(p)) continue;
 						now.Add(p);
 						if (!p.trigger) Separate(a, ra, b, rbb, push);
 					}
@@ -338,8 +308,6 @@ namespace UnityEngine
 			c.Box(out min, out max);
 			return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y;
 		}
-
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) { return Linecast(start, end, DefaultRaycastLayers); }
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask)
 		{
 			RaycastHit2D best = new RaycastHit2D();
@@ -355,60 +323,6 @@ namespace UnityEngine
 				best.collider = c; best.fraction = t; best.point = start + d * t; best.normal = n; best.distance = d.magnitude * t; best.centroid = best.point;
 			}
 			return best;
-		}
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask, float minDepth) { return Linecast(start, end, layerMask); }
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask, float minDepth, float maxDepth) { return Linecast(start, end, layerMask); }
-
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
-		{
-			float len = float.IsInfinity(distance) ? 1E+06f : distance;
-			RaycastHit2D hit = Linecast(origin, origin + direction.normalized * len, layerMask);
-			if (hit.collider != null) hit.fraction = hit.distance / (float.IsInfinity(distance) ? len : distance);
-			return hit;
-		}
-
-		public static Collider2D OverlapCircle(Vector2 point, float radius) { return OverlapCircle(point, radius, DefaultRaycastLayers); }
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
-		{
-			Collider2D[] all = OverlapCircleAll(point, radius, layerMask);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return OverlapCircleAll(point, radius, DefaultRaycastLayers); }
-		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
-		{
-			List<Collider2D> l = new List<Collider2D>();
-			foreach (Collider2D c in colliders.ToArray())
-			{
-				if (!Wanted(c, layerMask)) continue;
-				CircleCollider2D circle = c as CircleCollider2D;
-				if (circle != null) { float r = radius + circle.WorldRadius; if ((circle.WorldCenter - point).sqrMagnitude < r * r) l.Add(c); continue; }
-				Vector2 min, max;
-				c.Box(out min, out max);
-				Vector2 q = new Vector2(Mathf.Clamp(point.x, min.x, max.x), Mathf.Clamp(point.y, min.y, max.y));
-				if ((q - point).sqrMagnitude <= radius * radius) l.Add(c);
-			}
-			return l.ToArray();
-		}
-		public static Collider2D OverlapPoint(Vector2 point) { return OverlapPoint(point, DefaultRaycastLayers); }
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-		{
-			foreach (Collider2D c in colliders.ToArray()) if (Wanted(c, layerMask) && Contains(c, point)) return c;
-			return null;
-		}
-		public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultRaycastLayers)
-		{
-			Vector2 min = Vector2.Scale(Vector2.one, new Vector2(Mathf.Min(pointA.x, pointB.x), Mathf.Min(pointA.y, pointB.y)));
-			Vector2 max = new Vector2(Mathf.Max(pointA.x, pointB.x), Mathf.Max(pointA.y, pointB.y));
-			foreach (Collider2D c in colliders.ToArray())
-			{
-				if (!Wanted(c, layerMask)) continue;
-				Vector2 cmin, cmax;
-				c.Box(out cmin, out cmax);
-				if (cmax.x >= min.x && cmin.x <= max.x && cmax.y >= min.y && cmin.y <= max.y) return c;
-			}
-			return null;
 		}
 
 		// Segment start + d*t, t in [0,1], against a collider; a start inside counts as a hit at t = 0.

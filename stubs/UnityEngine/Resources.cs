@@ -11,13 +11,11 @@ namespace UnityEngine
 	public static class Resources
 	{
 		static string root = Path.Combine(AppContext.BaseDirectory, "Resources");
-		public static string RootPath { get { return root; } set { root = value; ClearCache(); } }
 
 		static readonly string[] textExtensions = { ".xml", ".txt", ".json", ".bytes", ".csv", ".html", ".htm", ".yaml", ".fnt" };
 		static Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
 			if (path == null) return null;
@@ -28,12 +26,8 @@ namespace UnityEngine
 			return Placeholder(path, type);
 		}
 
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync(string path, Type type) { ResourceRequest r = new ResourceRequest(); r.loaded = Load(path, type); return r; }
-
 		// Every asset file in the folder and its subfolders, in path order.
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { Object[] all = LoadAll(path, typeof(T)); T[] r = new T[all.Length]; Array.Copy(all, r, r.Length); return r; }
 		public static Object[] LoadAll(string path, Type type)
 		{
 			path = (path ?? "").Replace('\\', '/').Trim('/');

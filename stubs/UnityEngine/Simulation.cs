@@ -207,13 +207,6 @@ namespace UnityEngine
 			foreach (Transform ch in go.transform.children) MarkScene(ch.go);
 		}
 
-		internal static int RootIndex(Transform t)
-		{
-			int i = 0;
-			foreach (GameObject go in objects) { if (go.transform == t) return i; if (!go.isAsset && go.transform.parentT == null) i++; }
-			return -1;
-		}
-
 		// --- destroying ---
 		internal static void ProcessDestroys()
 		{

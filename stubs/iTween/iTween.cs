@@ -53,14 +53,6 @@ public class iTween : MonoBehaviour
 		tween.Setup(new Hashtable(args, StringComparer.OrdinalIgnoreCase));
 	}
 
-	public static void Stop()
-	{
-		foreach (iTween tween in FindObjectsOfType<iTween>())
-		{
-			tween.Finish();
-		}
-	}
-
 	public static void Stop(GameObject target)
 	{
 		foreach (iTween tween in target.GetComponents<iTween>())

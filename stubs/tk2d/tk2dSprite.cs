@@ -80,12 +80,6 @@ public class tk2dBaseSprite : MonoBehaviour
 		set { scale.x = value ? -Mathf.Abs(scale.x) : Mathf.Abs(scale.x); }
 	}
 
-	public bool FlipY
-	{
-		get { return scale.y < 0f; }
-		set { scale.y = value ? -Mathf.Abs(scale.y) : Mathf.Abs(scale.y); }
-	}
-
 	// The definition shown now, or null when the collection has no such sprite.
 	public tk2dSpriteDefinition CurrentSprite
 	{
@@ -107,12 +101,6 @@ public class tk2dBaseSprite : MonoBehaviour
 	public void SetSprite(int newSpriteId)
 	{
 		spriteId = newSpriteId;
-		UpdateCollider();
-	}
-
-	public void SetSprite(string spriteName)
-	{
-		spriteId = GetSpriteIdByName(spriteName);
 		UpdateCollider();
 	}
 

@@ -210,11 +210,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 		set { fpsOverride = value; }
 	}
 
-	public float ClipTimeSeconds
-	{
-		get { return ClipFps > 0f ? clipTime / ClipFps : 0f; }
-	}
-
 	public tk2dSpriteAnimationClip GetClipByName(string name)
 	{
 		return library != null ? library.GetClipByName(name) : null;

@@ -64,7 +64,7 @@ public class BossTests : GameTest
 	[InlineData(2, 3, "ZhuRong", new[] { CharacterState.STATE_ZHURONG_ATTACK, CharacterState.STATE_ZHURONG_CHARGE_ATTACK })]
 	[InlineData(2, 7, "MaengHoek", new[] { CharacterState.STATE_MAENGHOEK_THROWAXEATTACK, CharacterState.STATE_BOSS_DASHATTACK_END, CharacterState.STATE_BOSS_SUMMON })]
 	[InlineData(3, 3, "SnowMan", new[] { CharacterState.STATE_SNOWMAN_EARTHQUAKE, CharacterState.STATE_BOSS_DASHATTACK_END, CharacterState.STATE_BOSS_SUMMON })]
-	[InlineData(3, 7, "JangGack", new[] { CharacterState.STATE_JANGGAK_BEAM, CharacterState.STATE_JANGGAK_ICICLE_END, CharacterState.STATE_BOSS_DASHATTACK_END })]
+	[InlineData(3, 7, "JangGack", new[] { CharacterState.STATE_JANGGAK_BEAM, CharacterState.STATE_JANGGAK_ICICLE_END, CharacterState.STATE_BOSS_DASHATTACK_ING })]
 	[InlineData(4, 3, "Python", new[] { CharacterState.STATE_PYTHON_FIREATTACK, CharacterState.STATE_PYTHON_DASHATTACKEND_REVERT })]
 	[InlineData(4, 7, "YuPo", new[] { CharacterState.STATE_YUPO_BREAST_FIRE, CharacterState.STATE_YUPO_ENERGY_BALL, CharacterState.STATE_YUPO_DASH_ATTACK_END_REVERT })]
 	[InlineData(5, 3, "DongTak", new[] { CharacterState.STATE_DONGTAK_LAZER, CharacterState.STATE_BOSS_DASHATTACK_END })]
@@ -121,5 +121,17 @@ public class BossTests : GameTest
 		Assert.True(RunUntil(boss, () => manager.FSM.Current_State == UIStateManager.UI_STATE.STATE_RESULT, 30f));
 		Assert.Contains(CharacterState.STATE_BOSS_DIE, seen);
 		Assert.True(slowMotionSeen);
+	}
+
+	[Fact]
+	public void JangGacksDashCatchesTheHeroHoldsHimAndLetsGo()
+	{
+		BossBehavior boss = Summon(3, 7);
+		PCBehavior hero = Immortal<InGamePlayManager>.instance.GetPlayer;
+
+		Assert.True(RunUntil(boss, () => hero.GETCurrentState == CharacterState.STATE_HOLD, 150f));
+		Assert.Equal(CharacterState.STATE_BOSS_DASHATTACK_ING, boss.GETCurrentState);
+		Assert.True(RunUntil(boss, () => hero.GETCurrentState != CharacterState.STATE_HOLD, 3f));
+		Assert.Equal(CharacterState.STATE_BOSS_REVERT, boss.GETCurrentState);
 	}
 }

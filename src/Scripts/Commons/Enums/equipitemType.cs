@@ -2,7 +2,6 @@ namespace LANVAREX
 {
     public enum equipitemType
     {
-        None = -1,
         Weapon,
         Armor,
         Treasure,

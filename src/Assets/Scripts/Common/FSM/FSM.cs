@@ -10,7 +10,6 @@ namespace FSM
 	/// </summary>
 	public class FSM<TAction, TState, TOwner>
 	{
-		private TOwner mOwner;
 		private Dictionary<TState, BaseState<TOwner>> mStates = new Dictionary<TState, BaseState<TOwner>>();
 		private Dictionary<TState, Dictionary<TAction, TState>> mEvents = new Dictionary<TState, Dictionary<TAction, TState>>();
 		private BaseState<TOwner> mCurrent = null;
@@ -19,7 +18,6 @@ namespace FSM
 
 		public FSM(TOwner owner)
 		{
-			mOwner = owner;
 		}
 
 		public FSM<TAction, TState, TOwner> AddState(TState key, BaseState<TOwner> state)
