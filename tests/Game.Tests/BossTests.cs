@@ -134,4 +134,18 @@ public class BossTests : GameTest
 		Assert.True(RunUntil(boss, () => hero.GETCurrentState != CharacterState.STATE_HOLD, 3f));
 		Assert.Equal(CharacterState.STATE_BOSS_REVERT, boss.GETCurrentState);
 	}
+
+	[Fact]
+	public void ABitBallHitBackTakesFivePercentOfBonusDongTaksHealth()
+	{
+		BossBehavior boss = Summon(5, 4);
+		int max = boss.GETStatInfo.GetMaxHealth;
+		GameObject attack = GameObject.Find("AttackButton");
+		for (int i = 0; i < 400 && boss.GETStatInfo.GetHealth == max; i++)
+		{
+			Click(attack);
+			RunUntil(boss, () => false, 0.27f);
+		}
+		Assert.Equal(max - max * 5 / 100, boss.GETStatInfo.GetHealth);
+	}
 }
