@@ -44,7 +44,6 @@ static class Program
 					case "release": Send(arg, "OnPress", false); break;
 					case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Simulation.Step(); break;
 					case "screen": Console.Write(Screen()); break;
-					case "tree": foreach (GameObject r in Simulation.SceneObjects) foreach (Transform t in r.GetComponentsInChildren<Transform>(true)) Console.WriteLine(PathOf(t) + (t.gameObject.activeInHierarchy ? "" : " (inactive)") + " [" + string.Join(",", t.GetComponents<Component>().Select(c => c.GetType().Name)) + "]"); break;
 					case "quit": Application.Quit(); return 0;
 					default: Console.WriteLine("commands: wait SECONDS | click PATH | press PATH | release PATH | key KEYCODE | screen | quit"); break;
 				}
