@@ -40,12 +40,13 @@ static class Program
 				{
 					case "wait": Simulation.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); break;
 					case "click": Click(arg); break;
+					case "drag": Drag(arg); break;
 					case "press": Send(arg, "OnPress", true); break;
 					case "release": Send(arg, "OnPress", false); break;
 					case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Simulation.Step(); break;
 					case "screen": Console.Write(Screen()); break;
 					case "quit": Application.Quit(); return 0;
-					default: Console.WriteLine("commands: wait SECONDS | click PATH | press PATH | release PATH | key KEYCODE | screen | quit"); break;
+					default: Console.WriteLine("commands: wait SECONDS | click PATH | drag PATH DX DY | press PATH | release PATH | key KEYCODE | screen | quit"); break;
 				}
 			}
 			catch (Exception e)
@@ -116,6 +117,21 @@ static class Program
 		Simulation.Step();
 	}
 
+	/// <summary>"PATH DX DY": what NGUI's camera sends for a drag on the object, OnPress(true), OnDrag(delta), OnPress(false).</summary>
+	static void Drag(string arg)
+	{
+		string[] words = arg.Split(' ');
+		string path = string.Join(" ", words, 0, words.Length - 2);
+		Vector2 delta = new Vector2(float.Parse(words[words.Length - 2], System.Globalization.CultureInfo.InvariantCulture),
+			float.Parse(words[words.Length - 1], System.Globalization.CultureInfo.InvariantCulture));
+		GameObject go = FindObject(path);
+		if (go == null) { Console.WriteLine("no active object " + path); return; }
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Simulation.Step();
+	}
+
 	static bool Is(Component c, string typeName)
 	{
 		for (Type t = c.GetType(); t != null; t = t.BaseType)
@@ -178,6 +194,8 @@ static class Program
 			if (sprite != null && sprite.enabled && sprite.alpha > 0f) parts.Add("sprite " + sprite.spriteName);
 			UI2DSprite picture = t.GetComponent<UI2DSprite>();
 			if (picture != null && picture.enabled && picture.sprite2D != null) parts.Add("picture " + picture.sprite2D.name);
+			UIProgressBar bar = t.GetComponent<UIProgressBar>();
+			if (bar != null) parts.Add(string.Format("bar {0:0.00}", bar.value));
 			UIButton button = t.GetComponent<UIButton>();
 			if (button != null) parts.Add(button.isEnabled ? "button" : "button (disabled)");
 			else if (t.GetComponent<UIEventListener>() != null) parts.Add("button");

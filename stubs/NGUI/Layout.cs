@@ -1,5 +1,5 @@
 // Stand-in for NGUI's value bars and layout: UIProgressBar (value 0..1 shown as the foreground sprite's fill,
-// onChange), UISlider, UIScrollBar, and UITable (Reposition lays the active children out in a grid by their widgets' size).
+// onChange, moved by a drag on the bar), UISlider, UIScrollBar, and UITable (Reposition lays the active children out in a grid by their widgets' size).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,6 +33,9 @@ public class UIProgressBar : MonoBehaviour
 	}
 
 	void Start () { ForceUpdate(); }
+
+	/// NGUI's drag on the bar: the value moves by the drag's share of the bar's length (the foreground's full width).
+	void OnDrag (Vector2 delta) { value += delta.x / foregroundWidget.width; }
 
 	/// Shows the value: the foreground sprite is filled that far.
 	public void ForceUpdate ()

@@ -46,6 +46,16 @@ public class ScreenTests : GameTest
 		Simulation.Run(wait);
 	}
 
+	/// <summary>Sends what NGUI's camera sends on a drag across the object.</summary>
+	static void Drag(string path, float dx)
+	{
+		GameObject go = Find(path);
+		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnDrag", new Vector2(dx, 0f), SendMessageOptions.DontRequireReceiver);
+		go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+		Simulation.Step();
+	}
+
 	static string Text(string path, int nth = 1) { return Find(path, nth).GetComponent<UILabel>().text; }
 	static string Sprite(string path, int nth = 1) { return Find(path, nth).GetComponent<UISprite>().spriteName; }
 	static S State(UIStateManager m) { return m.FSM.Current_State; }
@@ -326,11 +336,14 @@ public class ScreenTests : GameTest
 	{
 		ToLobby();
 		Tap("UILobbyPanel/Rank/Setting");
-		Find("UIOptionPanel/Root/BGM").GetComponent<UIScrollBar>().value = 0.25f;   // what a drag on the bar does
-		Find("UIOptionPanel/Root/SFX").GetComponent<UIScrollBar>().value = 0.5f;
-		Assert.Equal(0.25f, Data.GetFloatData(DataKey.BGM));
-		Assert.Equal(0.25f, Immortal<AudioManager>.instance.bgmSoundObj.volume);
-		Assert.All(Immortal<AudioManager>.instance.souundObjectList, s => Assert.Equal(0.5f, s.volume));
+		Drag("UIOptionPanel/Root/BGM", -55f);   // from the 0.8 and 1.0 the intro writes, on bars 100 wide
+		Drag("UIOptionPanel/Root/SFX", -50f);
+		Assert.Equal(0.25f, Data.GetFloatData(DataKey.BGM), 3);
+		Assert.Equal(0.25f, Immortal<AudioManager>.instance.bgmSoundObj.volume, 3);
+		Assert.All(Immortal<AudioManager>.instance.souundObjectList, s => Assert.Equal(0.5f, s.volume, 3));
+		Tap("UIOptionPanel/Root/CloseButton");
+		Tap("UILobbyPanel/Rank/Setting");
+		Assert.Equal(0.5f, Find("UIOptionPanel/Root/SFX").GetComponent<UIScrollBar>().value, 3);
 		Tap("UIOptionPanel/Root/BGMOff");
 		Assert.Equal(0f, Data.GetFloatData(DataKey.BGM));
 	}
