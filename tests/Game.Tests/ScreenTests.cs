@@ -256,8 +256,10 @@ public class ScreenTests : GameTest
 		ToLobby();
 		Tap("UILobbyPanel/Info/Equip/Treasure");
 		Assert.Equal("EquiTitle_treasure", Sprite("UILobbyPanel/Rank/EquipTitle"));
+		Assert.Equal("3,000", Text("LobbyEquipBar/NoBuy/BuyButton/Price", 2));   // the flame treasure's BuyCoin
 		Tap("LobbyEquipBar", 1f, 2);
 		Assert.Equal("烈焰宝珠", Text("UICardInfoPanel/Name"));
+		Assert.Equal("3,000", Text("UICardInfoPanel/BuyButton/Price"));
 		Tap("UICardInfoPanel/CloseButton");
 		Assert.Null(Find("UICardInfoPanel"));
 		Tap("LobbyEquipBar", 1f, 3);
