@@ -140,12 +140,18 @@ public class RunTests : GameTest
 	#region The HUD's buttons
 
 	[Fact]
-	public void HudButtonsChargeSkillAndSuperAreGatedBySpAndCooldown()
+	public void HudBarsShowTheRocketHitSkillCostAndHealWhileButtonsAreGatedBySpAndCooldown()
 	{
 		ToRun("StageBar1/StageButton/1 - 2");
-		Simulation.Run(1f);
 		GameObject attack = Find("UIMainGamePanel/AttackButton"), skill = Find("UIMainGamePanel/SkillButton"), super = Find("UIMainGamePanel/SuperButton");
 		PCStatInfo stat = Hero.GETStatInfo;
+		Assert.Equal(stat.GetMaxHealth + "", Text("UIMainGamePanel/HPBar/Current"));
+		GameObject rocket = Find("BarricadeRocket");                        // 1-2 opens with a rocket
+		for (int i = 0; i < 300 && rocket.activeSelf; i++) Simulation.Step();
+		Assert.True(Hero.GETCurrentState == CharacterState.STATE_DAMAGED && stat.GetHealth < stat.GetMaxHealth);
+		Assert.Contains(Immortal<EffectManager>.instance.ActvieList, e => e.name == "Public_NewExplosion" && e.gameObject.activeSelf);
+		Simulation.Run(0.5f);
+		Assert.Equal(stat.GetHealth + "", Text("UIMainGamePanel/HPBar/Current"));
 
 		attack.SendMessage("OnPress", true);
 		Simulation.Run(1.5f);
@@ -167,6 +173,8 @@ public class RunTests : GameTest
 		Assert.Equal(CharacterState.STATE_SKILLATTACK, Hero.GETCurrentState);
 		int afterSkill = stat.GetMANA;
 		Assert.True(afterSkill < sp - 30);
+		Assert.Equal(afterSkill + "", Text("UIMainGamePanel/SPBar/Current"));
+		Assert.Equal((hp - 40) + "", Text("UIMainGamePanel/HPBar/Current"));    // the LifeJade's heal
 		Simulation.Run(2f);
 		int beforeSecond = stat.GetMANA;
 		Click(skill);                                                        // cooling down
