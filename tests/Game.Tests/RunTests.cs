@@ -252,7 +252,7 @@ public class RunTests : GameTest
 	[Theory]
 	[InlineData("StageBar1/StageButton/1 - 4", 103, "Victory")]            // crush boxes
 	[InlineData("StageBar2/StageButton/2 - 4", 203, "Victory")]            // the horse-coin run
-	[InlineData("UIStageSelectPanel/InfinityButton", 103, "Infinity")]     // waves until death
+	[InlineData("UIStageSelectPanel/InfinityButton", 103, "Infinity")]     // waves until death, from chapter 0 (the tutorial's 1 - 1)
 	public void BonusMapsAndInfinityPlayToTheirResult(string button, int cleared, string result)
 	{
 		UIStateManager m = ToRun(button, () =>
@@ -279,6 +279,9 @@ public class RunTests : GameTest
 			Assert.Equal(cleared, Data.GetIntData(DataKey.ClearStage));
 		}
 		else Assert.Equal(cleared + 1, Data.GetIntData(DataKey.ClearStage));
+		Tap("Reward/BlackBG");
+		Tap("UIResultPanel/BasicPanel/OKButton", 5);
+		Assert.Equal(UIStateManager.UI_STATE.STATE_STAGESELECT, m.FSM.Current_State);
 	}
 
 	#endregion

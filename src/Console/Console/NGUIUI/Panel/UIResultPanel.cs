@@ -459,7 +459,7 @@ public class UIResultPanel : UIPanelBase
             
         }
         yield return new WaitForSeconds(m_LastBoxOpenWait);
-        if(Singleton<DataManager>.instance.Chapter == 0)
+        if(Singleton<DataManager>.instance.Chapter == 0 && Singleton<DataManager>.instance.GETGameMode != GameMode.Infinity)
         {
             UIEventListener.SetOnClickEvent(UITutorialStates.lobbyTutorialPanel.helpTextTouchGround , ButtonAnimation);
         }
