@@ -47,7 +47,7 @@ namespace UnityEngine
 				if (drag > 0f) velocity *= 1f / (1f + dt * drag);
 			}
 			if (lastSubstep) force = Vector2.zero;
-			if (velocity.x != 0f || velocity.y != 0f)
+			if (!isKinematic && (velocity.x != 0f || velocity.y != 0f))
 			{
 				Vector3 p = transform.position;
 				transform.position = new Vector3(p.x + velocity.x * dt, p.y + velocity.y * dt, p.z);

@@ -123,16 +123,24 @@ public class BossTests : GameTest
 		Assert.True(slowMotionSeen);
 	}
 
-	[Fact]
-	public void JangGacksDashCatchesTheHeroHoldsHimAndLetsGo()
+	[Theory]
+	[InlineData(3, 7, CharacterState.STATE_HOLD, CharacterState.STATE_BOSS_REVERT)]
+	[InlineData(4, 7, CharacterState.STATE_DAMAGED_B, CharacterState.STATE_YUPO_DASH_ATTACK_END_REVERT)]
+	public void ADashCatchesTheJumpingHeroHoldsHimAtTheHoldPointHurtsHimAndLetsGo(int chapter, int stage, CharacterState held, CharacterState after)
 	{
-		BossBehavior boss = Summon(3, 7);
+		BossBehavior boss = Summon(chapter, stage);
 		PCBehavior hero = Immortal<InGamePlayManager>.instance.GetPlayer;
+		Assert.True(RunUntil(boss, () => boss.GETCurrentState == CharacterState.STATE_BOSS_DASHATTACK_ING && boss.transform.position.x < 3.5f, 150f));
+		Click(GameObject.Find("JumpButton"));                               // caught in the air
 
-		Assert.True(RunUntil(boss, () => hero.GETCurrentState == CharacterState.STATE_HOLD, 150f));
-		Assert.Equal(CharacterState.STATE_BOSS_DASHATTACK_ING, boss.GETCurrentState);
-		Assert.True(RunUntil(boss, () => hero.GETCurrentState != CharacterState.STATE_HOLD, 3f));
-		Assert.Equal(CharacterState.STATE_BOSS_REVERT, boss.GETCurrentState);
+		Assert.True(RunUntil(boss, () => hero.rigidbody2D.isKinematic, 1f));
+		Assert.Equal(held, hero.GETCurrentState);
+		Vector3 hold = hero.transform.position;
+		Assert.True(RunUntil(boss, () => hero.GETStatInfo.GetHealth < hero.GETStatInfo.GetMaxHealth, 1f));
+		Assert.True(RunUntil(boss, () => !hero.rigidbody2D.isKinematic || hero.transform.position != hold, 3f));
+		Assert.Equal(hold, hero.transform.position);                         // held there until let go
+		Assert.Equal(after, boss.GETCurrentState);
+		DefeatToVictory(boss);
 	}
 
 	[Fact]
