@@ -1,5 +1,6 @@
 // Stand-in for NGUI's value bars and layout: UIProgressBar (value 0..1 shown as the foreground sprite's fill,
-// onChange, moved by a drag on the bar), UISlider, UIScrollBar, and UITable (Reposition lays the active children out in a grid by their widgets' size).
+// onChange, moved by a drag on the bar), UISlider, UIScrollBar, and UITable (Reposition lays the active children out in a
+// grid by their widgets' size).
 using System.Collections.Generic;
 using UnityEngine;
 
