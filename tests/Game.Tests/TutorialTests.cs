@@ -7,7 +7,8 @@ using Xunit;
 /// The first-run tutorial stage (issue 10): on a fresh install the title sends the player through the cartoon and character
 /// select into chapter 0 stage 1, where UITutorial shows Tutorial_Table's lessons, freezes the run at a monster and a barricade
 /// with the button to press lit, lets the player clear a free fight, and ends with the DTank: its dash lesson, then the fight,
-/// then the result. The title marks every tutorial key done, so the lobby tutorial's FSM is never built.
+/// then the result, also when the player presses early. The title marks every tutorial key done, so the lobby tutorial's FSM
+/// is never built.
 /// </summary>
 public class TutorialTests : GameTest
 {
@@ -36,7 +37,7 @@ public class TutorialTests : GameTest
 	private static string RunUntilLesson(float seconds)
 	{
 		Func<UISpriteAnimation> lit = () => Panel.actionButtons.SingleOrDefault(button => button.gameObject.activeSelf);
-		for (float t = 0f; t < seconds && (Time.timeScale > 0f || lit() == null); t += Time.deltaTime)
+		for (float t = 0f; t < seconds && (Time.timeScale > 0f || lit() == null); t += Time.unscaledDeltaTime)
 		{
 			Simulation.Step();
 		}
@@ -58,10 +59,21 @@ public class TutorialTests : GameTest
 		Tap("AttackButton");
 		Assert.Equal(1f, Time.timeScale);
 
+		// Presses before a lesson (issue 18) leave the rows that go on by themselves to their own chain.
+		for (int i = 0; i < 4; i++)
+		{
+			Simulation.Run(1f);
+			Tap("JumpButton");
+		}
 		Assert.Equal("JUMP", RunUntilLesson(20f));
 		Tap("JumpButton");
 
-		Assert.Equal("JUMP", RunUntilLesson(60f));
+		for (float t = 0f; t < 60f && !Immortal<LockOnEffectInfo>.instance.lockOn.activeSelf; t += Time.unscaledDeltaTime)
+		{
+			Simulation.Step();
+		}
+		Tap("JumpButton");
+		Assert.Equal("JUMP", RunUntilLesson(5f));
 		Assert.Equal("DTank", Immortal<InGamePlayManager>.instance.GETBoss.name);
 		Assert.Equal("跳起来躲开冲撞！", Panel.currentTextLabel.text);
 		Tap("JumpButton");
