@@ -10,7 +10,8 @@ namespace Billing
 {
 	public static class CarrierBilling
 	{
-		public const float AnswerDelay = 1f;
+		// A carrier's SMS payment takes some seconds: the pay shade's 60-second count is seen going down meanwhile.
+		public const float AnswerDelay = 5f;
 
 		static bool answerPaid;
 		static CarrierBillingAnswers answers;

@@ -25,12 +25,15 @@ public class PaymentTests : GameTest
 		Simulation.Run(state == UIStateManager.UI_STATE.STATE_MAPNAME ? 8f : 2f);
 	}
 
-	/// <summary>Clicks a paid button: the pay shade is up while the carrier answers, and gone after its answer.</summary>
+	/// <summary>Clicks a paid button: the pay shade is up while the carrier answers, its count going down, and gone after
+	/// its answer.</summary>
 	void Pay(string button)
 	{
 		Click(GameObject.Find(button));
 		Assert.True(Immortal<UIManager>.instance.GetPanel(UI_PANEL.PAY_SHADE));
-		Simulation.Run(CarrierBilling.AnswerDelay + 0.5f);
+		Simulation.Run(2.5f);
+		Assert.Equal("58", GameObject.Find("PayShade/Counter").GetComponent<UILabel>().text);
+		Simulation.Run(CarrierBilling.AnswerDelay - 2f);
 		Assert.False(Immortal<UIManager>.instance.GetPanel(UI_PANEL.PAY_SHADE));
 		Assert.Null(PluyginNotify.instance.target);
 	}
@@ -84,7 +87,9 @@ public class PaymentTests : GameTest
 	{
 		StartAt(UIStateManager.UI_STATE.STATE_MAPNAME, 6, 1);
 		Assert.Equal(UIStateManager.UI_STATE.STATE_MAINGAME, manager.FSM.Current_State);
-		Immortal<InGamePlayManager>.instance.GetPlayer.SendMessage("ShowContinuePanel");
+		PCBehavior hero = Immortal<InGamePlayManager>.instance.GetPlayer;
+		hero.SendMessage("TakeDamaged", hero.GETStatInfo.GetMaxHealth * 10);
+		Simulation.Run(6f);
 		Assert.Equal("继续1元", GameObject.Find("DieStopPanel/Normal/ContinueButton/Label").GetComponent<UILabel>().text);
 
 		CarrierBilling.AnswerPaidForTests(paid);

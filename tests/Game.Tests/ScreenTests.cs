@@ -151,7 +151,7 @@ public class ScreenTests : GameTest
 		Assert.Equal("Kuwanwoo_Run", Find("UICharacterSelectPanel/Preview/HeroAnim").GetComponent<UISpriteAnimation>().namePrefix);
 		Tap("UICharacterSelectPanel/OkButton");
 		Assert.Contains("关羽", Text("UIPopUpPanel/Explanation"));
-		Tap("UIPopUpPanel/OKButton", 2);
+		Tap("UIPopUpPanel/OKButton", Billing.CarrierBilling.AnswerDelay + 0.5f);
 		Assert.Equal(0, Data.GetIntData("kuwan_Level"));   // the pay request ended unpaid
 		Assert.Equal(S.STATE_CHARACTERSELECT, State(m));
 
