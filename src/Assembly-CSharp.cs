@@ -61,6 +61,7 @@ public class UICharacterInfoPanel : UIPanelBase
 			DataKey.EquipArmorID,
 			DataKey.EquipTreasureID
 		};
+		EquipItemInfo[] array3 = new EquipItemInfo[length];
 		for (int i = 0; i < length; i++)
 		{
 			if (instance3.selectChar != charType)
@@ -88,18 +89,19 @@ public class UICharacterInfoPanel : UIPanelBase
 				}
 				equipItemInfo = instance[i];
 			}
+			array3[i] = equipItemInfo;
 			if (i == 0)
 			{
 				this.m_AnimatorCharacterWeapon.namePrefix = string.Format("{0}{1}_Run", empty, equipItemInfo.name);
 			}
 			this.EquipSprites[i].spriteName = equipItemInfo.iconName;
-			this.EquipLvSprite[i].spriteName = string.Format("lvimg_{0}", EquipItemManager.GetEquipLevel(instance[i]));
+			this.EquipLvSprite[i].spriteName = string.Format("lvimg_{0}", EquipItemManager.GetEquipLevel(equipItemInfo));
 			this.EquipLvSprite[i].gameObject.SetActive(this.EquipSprites[i].spriteName.CompareTo("NoCard") != 0);
 		}
 		array[1] = instance.BaseStatus(charType);
 		int velocityIndex;
 		bool isChargeBarUp;
-		array[2] = instance.EquipBaseStaus(array[1], out velocityIndex, out isChargeBarUp, instance[0]);
+		array[2] = instance.EquipBaseStaus(array[1], out velocityIndex, out isChargeBarUp, array3[0]);
 		array[3] = instance.AddArmorEffect(array[2]);
 		array[0] = instance.ElementsEffect(array[3], velocityIndex, isChargeBarUp);
 		array[4] = array[0] - array[3];
@@ -114,7 +116,12 @@ public class UICharacterInfoPanel : UIPanelBase
 			string text = Singleton<DataManager>.instance.GetText(num2 + j);
 			if (j >= num4)
 			{
-				EquipItemInfo equipItemInfo3 = instance[2 - (j - num4)];
+				EquipItemInfo equipItemInfo3 = array3[2 - (j - num4)];
+				if (equipItemInfo3 == null)
+				{
+					this.InfoLabel[j].text = string.Empty;
+					continue;
+				}
 				text = string.Format(text, Singleton<DataManager>.instance.GetText(equipItemInfo3.miValue[num5]));
 				this.InfoLabel[j].text = NGUIHelper.StringListFormat<float>(text, equipItemInfo3.GetStringList(EquipItemInfo.EquipItemReferenceDictionary.ReferenceText2));
 			}
