@@ -141,6 +141,8 @@ public class StateBarController : MonoBehaviour
 
 	bool isQuestMinusHPEvent;
 
+	bool isQuestMinus30HPEvent;
+
 	bool isBarMinus
 	{
 		get
@@ -303,17 +305,17 @@ public class StateBarController : MonoBehaviour
 
 	void Update()
     {
-		if( !isQuestMinusHPEvent )
+		if( type == BarType.HPBar && userType == BarUserType.Pc )
 		{
-			if( Slider.value <= 0.5f )
+			if( !isQuestMinusHPEvent && Slider.value <= 0.5f )
 			{
 				Singleton<QuestManager>.instance.GlobalQueckCheck( 24000008, 50 );
 				isQuestMinusHPEvent = true;
 			}
-			if( Slider.value <= 0.3f )
+			if( !isQuestMinus30HPEvent && Slider.value <= 0.3f )
 			{
 				Singleton<QuestManager>.instance.GlobalQueckCheck( 24000021, 30 );
-				isQuestMinusHPEvent = true;
+				isQuestMinus30HPEvent = true;
 			}
 
 		}
