@@ -340,6 +340,12 @@ public class UIStageSelectPanel : UIPanelBase
 			nChapter = int.Parse(strClearStage[0].ToString());
 			nStage = int.Parse(strClearStage[2].ToString());
 		}
+		else if (strClearStage.Length < 3)
+		{
+			// 尚未通关任何章节，开放第一章
+			nChapter = 1;
+			nStage = 0;
+		}
 		else
 		{
 			nChapter = 10;
