@@ -203,7 +203,7 @@ public class BossDieState : CharacterStateRoot
         var isCoin = true;
 
         ItemManager manager = Immortal<ItemManager>.instance;
-        float intervalTime = Immortal<InGamePlayManager>.instance.GETBossBehavior.coinTime / (iCoinCount + iGoldCount);
+        float intervalTime = (iCoinCount + iGoldCount) > 0 ? Immortal<InGamePlayManager>.instance.GETBossBehavior.coinTime / (iCoinCount + iGoldCount) : 0f;
 
         tk2dSpriteAttachPoint attachPoint = GetComponent<tk2dSpriteAttachPoint>();
         
