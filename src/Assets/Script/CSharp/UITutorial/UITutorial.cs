@@ -315,7 +315,8 @@ public class UITutorial : UIPanelBase
             NGUIHelper.SetTweenAlpha(helpText, from, to, duration);
 
             //로비에서 스테이지 시작시 스테이지 시작 문구일때
-            if (Singleton<DataManager>.instance.GetNewTutorialInfo().TextIDFromIgnoreList[0] == 0) 
+            if (Singleton<DataManager>.instance.GetNewTutorialInfo().TextIDFromIgnoreList.Count > 0 &&
+                Singleton<DataManager>.instance.GetNewTutorialInfo().TextIDFromIgnoreList[0] == 0) 
             {
                 if (Immortal<UIStateManager>.instance.FSM.Current_State == UIStateManager.UI_STATE.STATE_LOBBY ||
                     Immortal<UIStateManager>.instance.FSM.Current_State == UIStateManager.UI_STATE.STATE_STAGESELECT)
@@ -864,7 +865,6 @@ public class UITutorial : UIPanelBase
             UILabel btn_Label = btn.GetComponentInChildren<UILabel>();
             if (btn_Label != null)
             {
-                preLabelDepth = btn_Label.depth;
                 btn_Label.depth = preLabelDepth;
                 btn_Label.gameObject.SetActive(false);
                 btn_Label.gameObject.SetActive(true);
