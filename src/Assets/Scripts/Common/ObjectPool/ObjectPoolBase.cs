@@ -393,6 +393,12 @@ public class ObjectPoolBase<T> : Immortal<T>
 			    (isParentMove == true && prevBGx + StartPosX >=posKeys.x))
 			{
 				PoolItem poolItem = GetBreaksObject(PosPool[posKeys]);
+
+				if (poolItem == null)
+				{
+					PosPool.Remove(posKeys);
+					break;
+				}
 				
 				Vector3 newPos = posKeys;
 				
