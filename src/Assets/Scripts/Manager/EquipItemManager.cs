@@ -301,6 +301,10 @@ public class EquipItemManager : Singleton<EquipItemManager>
     public LANVAREX.PCStat AddArmorEffect(LANVAREX.PCStat pcStat)
     {
         LANVAREX.EquipItemInfo info = EquipItemArray[(int)LANVAREX.equipitemType.Armor];
+        AddSprintTime = 0f;
+        StartRushCount = 0;
+        MoreGetMoneyPercent = 1f;
+        MoreGetSocrePercent = 1f;
         if (info == null)
         {
             return pcStat;
