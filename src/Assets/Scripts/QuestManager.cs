@@ -63,7 +63,7 @@ public class QuestManager : Singleton<QuestManager>
         switch (Singleton<DataManager>.instance.GETGameMode)
         {
             case LANVAREX.GameMode.Infinity:              
-                QuestDictionary.Add(LANVAREX.Quest_Type.MAXCombo, new LocalQuestBase(manager.GetText(13000079), LANVAREX.Quest_Type.MonsterKill, 0));
+                QuestDictionary.Add(LANVAREX.Quest_Type.MonsterKill, new LocalQuestBase(manager.GetText(13000079), LANVAREX.Quest_Type.MonsterKill, 0));
                 break;
             default:
                 
