@@ -50,7 +50,7 @@ public class ResourceManager : Immortal<ResourceManager>
     {
         try
         {
-            return BasicLoasProcess(Instantiate(original) as GameObject, Group, pos);
+            return BasicLoasProcess(Instantiate(original) as GameObject, Group, pos, scale);
         }
         catch
         {
