@@ -13,7 +13,8 @@ public class UIArmorEquipState : UITutorialStateBase
          base.OnEnter(callback);
 
          // 3.launger창 구매 label 끄기(1,2번 작업에 방해됨)
-         UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
+         if (UITutorialStates.lobbyTutorialPanel != null)
+             UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
 
          if (UITutorialStates.lobbyTutorialPanel != null)
          {
@@ -23,6 +24,7 @@ public class UIArmorEquipState : UITutorialStateBase
          else
          {
              Immortal<UIManager>.instance.ShowPanel(UI_PANEL.TUTORIAL_PANEL, false, true);
+             UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
 
              // 4대장간 SELECT 버튼 깜빡깜빡
              UITutorialStates.lobbyTutorialPanel.SpriteParentSetting(UITutorialStates.lobbyEquipBarItem.EquipButton.gameObject);
