@@ -424,6 +424,8 @@ public class DongTakMKBehavior : BossBehavior
     #region Move
     private void LeftBetweenRightMove()
     {
+        StopCoroutine(LEFT_STAND_MOVE);
+        StopCoroutine(RIGHT_STAND_MOVE);
         if (transform.position.x < mkDongTakrightMoveRange)
         {
             StartCoroutine(RIGHT_STAND_MOVE);
