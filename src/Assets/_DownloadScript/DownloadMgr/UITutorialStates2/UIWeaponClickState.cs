@@ -9,16 +9,16 @@ public class UIWeaponClickState : UITutorialStateBase
 	{
 		base.OnEnter(callback);
 		
-		UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
-		
 		if (UITutorialStates.lobbyTutorialPanel != null)
 		{
+			UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
 			UITutorialStates.lobbyPanel.mLobbyInfo.equipButtons[0].transform.FindChild("text").GetComponent<UISprite>().depth = 1002;
 			UITutorialStates.lobbyTutorialPanel.SpriteParentSetting( UITutorialStates.lobbyPanel.mLobbyInfo.equipButtons[0].gameObject, null);
 		}
 		else
 		{
 			Immortal<UIManager>.instance.ShowPanel(UI_PANEL.TUTORIAL_PANEL, false, true);
+			UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
 			UITutorialStates.lobbyPanel.mLobbyInfo.equipButtons[0].transform.FindChild("text").GetComponent<UISprite>().depth = 1002;
 			UITutorialStates.lobbyTutorialPanel.SpriteParentSetting( UITutorialStates.lobbyPanel.mLobbyInfo.equipButtons[0].gameObject, null);
 		}
