@@ -11,7 +11,8 @@ public class UIWeaponTouchState : UITutorialStateBase
 	{
 		base.OnEnter(callback);
 		
-		UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
+		if (UITutorialStates.lobbyTutorialPanel != null)
+			UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
 		
 		for (int currentCount = 0; currentCount < UITutorialStates.lobbyPanel.mLobbyRank.equipBarList.Count; ++currentCount)
 		{
@@ -26,6 +27,7 @@ public class UIWeaponTouchState : UITutorialStateBase
 				else
 				{
 					Immortal<UIManager>.instance.ShowPanel(UI_PANEL.TUTORIAL_PANEL, false, true);
+					listBar = UITutorialStates.lobbyPanel.mLobbyRank.equipBarList[currentCount];
 					UITutorialStates.lobbyTutorialPanel.SpriteParentSetting( listBar.gameObject, null);
 					UITutorialStates.lobbyTutorialPanel.SpriteParentSetting( listBar.gameObject, true);
 				}
