@@ -9,7 +9,7 @@ public class UIWeaponUpGradeState : UITutorialStateBase
 	{
 		base.OnEnter(callback);
 		
-		UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
+		if (UITutorialStates.lobbyTutorialPanel != null) UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
 		
 		if (UITutorialStates.lobbyTutorialPanel != null)
 		{
@@ -18,6 +18,7 @@ public class UIWeaponUpGradeState : UITutorialStateBase
 		else
 		{
 			Immortal<UIManager>.instance.ShowPanel(UI_PANEL.TUTORIAL_PANEL, false, true);
+			UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
 			UITutorialStates.lobbyTutorialPanel.SpriteParentSetting( UITutorialStates.lobbyEquipItemInfoPanel.m_UpgradeButton.gameObject, "strengthen");
 		}
 	}
