@@ -146,7 +146,7 @@ public class ObjectShakeBase : MonoBehaviour
 	//使用自生类型进行抖动效果
 	public void StartShake(float shakeStopTime, bool isShakeLoop = false)
 	{
-		if (isShakeLoop && shakeTime >= 0.01f)
+		if (isShakeLoop && (shakeTime >= 0.01f || shakeStopTime >= 0.01f))
 			StopShake(shakeStopTime);
 		StartShakeConfirm(this, isShakeLoop);
 		try
@@ -171,6 +171,8 @@ public class ObjectShakeBase : MonoBehaviour
 		currentCameraShake = shakeType;
 		currentCameraShake.ShakeStart(isShakeLoop);
 		m_basePosition = currentCameraShake.transform.position;
+		shakeType.currentCameraShake = shakeType;
+		shakeType.m_basePosition = m_basePosition;
 	}
 
 	//抖动开始下达
@@ -197,7 +199,7 @@ public class ObjectShakeBase : MonoBehaviour
 	{
 		isLoopShake = false;
 		if (isRevertBasePos)
-			transform.position = m_basePosition;
+			(currentCameraShake != null ? currentCameraShake.transform : transform).position = m_basePosition;
 		if (currentCameraShake != null) {
 			currentCameraShake.StopAllCoroutines();
 		} else {
