@@ -9,6 +9,7 @@ public class AudioManager : Immortal<AudioManager>
 
     public List<AudioSource> souundObjectList = new List<AudioSource>();
     private int soundMaxCount = 20;
+    private bool isSoundPaused = false;
 
     static Dictionary<string, AudioClip> soundTable = new Dictionary<string, AudioClip>();
 
@@ -173,7 +174,7 @@ public class AudioManager : Immortal<AudioManager>
 
     IEnumerator EndSoundCheck(AudioSource audio)
     {
-        while (audio.isPlaying)
+        while (audio.isPlaying || isSoundPaused)
         {
             yield return null;
         }
@@ -221,6 +222,7 @@ public class AudioManager : Immortal<AudioManager>
         if (PreIntroAuidoClip == null)
         { return; }
 
+        StopCoroutine("BGMIntroCompleteCheck");
         bgmSoundObj.clip = PreIntroAuidoClip;
         bgmSoundObj.Play();
         bgmSoundObj.loop = bLoop;
@@ -328,6 +330,7 @@ public class AudioManager : Immortal<AudioManager>
 
     public void PauseSound( bool bPause )
     {
+        isSoundPaused = bPause;
         for (int i = 0; i < soundMaxCount; i++)
         {
             if (souundObjectList[i].gameObject.activeSelf)
