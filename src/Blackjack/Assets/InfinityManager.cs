@@ -156,7 +156,7 @@ public sealed class InfinityManager : MonoBehaviour
 
         int i = 0;
         int probNum = 0;
-        int preNum = 0;
+        int preNum = nextMapIndex;
 
         if (isOnlyOnceInit)
         {
