@@ -87,12 +87,13 @@ public class CustomTimeManager : Immortal<CustomTimeManager>
     {
         SetGameSpeed(targetSpeed);
         
-        // ! 홀딩 시간에 타임스케일 곱해주는 이유는
+        // ! 홀딩 시간을 실제 시간 기준으로 대기하는 이유는
         // ! DOTween.Kill(); 이런식으로 중간에 애니메이션을 강제중지 시 
         // ! 타임스케일이 초기화가 안되는 현상이 발생함.
-        // ! 이를 방지하기 위해서 곱해줌. 곱해주면 정확히 시간텀을 확보할 수 있기 때문에
-        holdingTime *= Time.timeScale;
-        yield return new WaitForSeconds(holdingTime);
+        // ! 이를 방지하기 위해서 실제 시간으로 대기함. 타임스케일과 무관하게 정확히 시간텀을 확보할 수 있기 때문에
+        float endTime = Time.realtimeSinceStartup + holdingTime;
+        while (Time.realtimeSinceStartup < endTime)
+            yield return null;
         SetGameSpeed(LANVAREX.GameSpeed.X1);
     }
 
