@@ -110,7 +110,7 @@ public class FlagEvent : MonoBehaviour
         {
             cutAnimator = animator;
             preClipFps = cutAnimator.ClipFps;
-            cutAnimator.CurrentClip.fps = 200.0f;         
+            cutAnimator.ClipFps = 200.0f;         
         }
     }
 
