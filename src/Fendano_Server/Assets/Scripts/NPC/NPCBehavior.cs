@@ -879,7 +879,7 @@ public class NPCBehavior : EnemyBehavior {
 			if(isDistanceEventSwitch == false && isGrounded) {
 				if(MathHelper.GetProbability(0, 99, 50)) {
 					GETColor = Color.white;
-					StopCoroutine(NPC_RESUME_ANIMATION);
+					CancelInvoke(NPC_RESUME_ANIMATION);
 					isDistanceEventSwitch = true;
 					isKinematic = true;
 
