@@ -63,7 +63,7 @@ public class HorseEventShowEffect : MonoBehaviour
 	private IEnumerator RightUPRotate(Transform tran)
 	{
 		float rotateSpeed = 1.0f;
-		while(tran.position.x <= cameraResolution.x)
+		while(tran.position.x < cameraResolution.x)
 		{
 			yield return null;
 			Vector3 Start = tran.position;
