@@ -43,6 +43,7 @@ public class LockOnEffectInfo : Immortal<LockOnEffectInfo>
 
     private float lockOnLiveTime;
     private bool isLockOnActive = false;
+    private LockOnEffectObject m_LockOnTarget;
 
     public const float LOCKON_BREAK_OUT_LINER_SECOND = 0.4f;
 
@@ -149,7 +150,9 @@ public class LockOnEffectInfo : Immortal<LockOnEffectInfo>
 	{
 		if(!go.GetComponent<LockOnEffectObject>())
 		{
-			go.AddComponent<LockOnEffectObject>().ReceiveLockOnOutIn(lockIn, lockOut);
+			if (m_LockOnTarget != null) Destroy(m_LockOnTarget);
+			m_LockOnTarget = go.AddComponent<LockOnEffectObject>();
+			m_LockOnTarget.ReceiveLockOnOutIn(lockIn, lockOut);
 		}
 		else return;
 		LockOnShowPosSettting(ref beginPos);
@@ -184,6 +187,11 @@ public class LockOnEffectInfo : Immortal<LockOnEffectInfo>
 		ToDeActiveFromActive(lockOut);
 		ToDeActiveFromActive(lockIn);
 		ToDeActiveFromActive(lockOn);
+		if (m_LockOnTarget != null)
+		{
+			Destroy(m_LockOnTarget);
+			m_LockOnTarget = null;
+		}
 		StopAllCoroutines();
     }
     #region LockOn
