@@ -122,6 +122,10 @@ public class TK2DHelper : Immortal<TK2DHelper>
 
 	private static bool IsPlaying(tk2dSpriteAnimator animator, string animationClipName)
 	{
+		if (animator == null)
+		{
+			return false;
+		}
 		return animator.IsPlaying(string.Format("{0}_{1}", animator.name, animationClipName));
 	}
 
@@ -482,7 +486,7 @@ public class TK2DHelper : Immortal<TK2DHelper>
 					tk2dSpriteAnimationFrame baseFrame = baseClip.frames[k];
 					tk2dSpriteAnimationFrame newFrame = newClip.frames[k];
 					string name = baseFrame.spriteCollection.spriteDefinitions[baseFrame.spriteId].name;
-					string text = string.Empty;
+					string text = name;
 					if (name.Contains(oldSpriteName))
 					{
 						text = name.Replace(oldSpriteName, newSpriteName);
@@ -514,6 +518,7 @@ public class TK2DHelper : Immortal<TK2DHelper>
 				}
 			}
 		}
+		Array.Resize<tk2dSpriteAnimationClip>(ref newAnimator.Library.clips, clipIndex);
 		Shader newShader = Resources.Load("BlendVertexColor", typeof(Shader)) as Shader;
 		tk2dSprite newSprite = newAnimator.gameObject.GetComponent<tk2dSprite>();
 		if (newSprite != null && newSprite.Collection.materialInsts != null)
