@@ -883,7 +883,7 @@ public class NPCBehavior : EnemyBehavior {
 		if (DisappearIfAttacked) {
             if (isDistanceEventSwitch == false && isGrounded && MathHelper.GetProbability(0, 99, 50)) {
 				GETColor = Color.white;
-				StopCoroutine(NPC_RESUME_ANIMATION);
+				CancelInvoke(NPC_RESUME_ANIMATION);
 				isDistanceEventSwitch = true;
 				isKinematic = true;
 
