@@ -225,6 +225,16 @@ public class DataTests : GameTest
 	}
 
 	[Fact]
+	public void AnArmorsEffectGoesWhenAnotherArmorIsWorn()
+	{
+		EquipItemManager equip = Singleton<EquipItemManager>.instance;
+		Assert.True(equip.EquipItem(equipitemType.Armor, data.GetEquipItemInfo(5000007, 1)));   // Golden_Armor: more coins
+		Assert.Equal(1.2f, equip.MoreGetMoneyPercent);
+		Assert.True(equip.EquipItem(equipitemType.Armor, data.GetEquipItemInfo(5000001, 1)));   // Leather_Armor: another effect
+		Assert.Equal(1f, equip.MoreGetMoneyPercent);
+	}
+
+	[Fact]
 	public void SellingEquipmentInTheLobbyPaysItsCoinsUnlessItIsWorn()
 	{
 		EquipItemInfo leather = data.GetEquipItemInfo(5000001, 2);
