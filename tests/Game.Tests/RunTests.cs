@@ -186,6 +186,26 @@ public class RunTests : GameTest
 		Assert.InRange(stat.GetMANA, 10, 29);
 	}
 
+	[Fact]
+	public void TheHpUnderThirtyPercentQuestCountsAfterTheHpFellUnderHalfEarlier()
+	{
+		ToRun("StageBar1/StageButton/1 - 2", () =>
+		{
+			Data.SetIntData(DataKey.QuestCurrentID, 24000021);             // 生命值降到30%以下后继续战斗
+			Data.SetIntData(DataKey.QuestCurrentAchieveMax, 30);
+		});
+		PCStatInfo stat = Hero.GETStatInfo;
+		GlobalQuestBase quest = Singleton<QuestManager>.instance.GETGlobalQuestBase;
+		GameObject rocket = Find("BarricadeRocket");                        // the opening rocket's hit first
+		for (int i = 0; i < 300 && rocket.activeSelf; i++) Simulation.Step();
+		stat.health = stat.GetMaxHealth * 45 / 100;
+		Simulation.Run(0.5f);
+		Assert.False(quest.GETCurrentQuestComplete);
+		stat.health = stat.GetMaxHealth * 25 / 100;
+		Simulation.Run(0.5f);
+		Assert.True(quest.GETCurrentQuestComplete);
+	}
+
 	[Theory]
 	[InlineData(6000001, "BlueDragon")]
 	[InlineData(6000002, "FlameTreasure")]
