@@ -186,7 +186,6 @@ public class UICardGachaClickState : UITutorialStateBase
 {
     public override void OnEnter(Action callback)
     {
-        UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
         if (UITutorialStates.lobbyTutorialPanel != null) 
         {
 
@@ -208,6 +207,7 @@ public class UICardGachaClickState : UITutorialStateBase
             }
 
         }
+        UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
         base.OnEnter(callback);
     }
 
@@ -547,7 +547,6 @@ public class UICardEquipState : UITutorialStateBase
     public override void OnEnter(Action callback)
     {
         base.OnEnter(callback);
-        UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
 
         if (UITutorialStates.lobbyTutorialPanel != null)
         {
@@ -559,6 +558,7 @@ public class UICardEquipState : UITutorialStateBase
            Immortal<UIManager>.instance.ShowPanel(UI_PANEL.TUTORIAL_PANEL);
            UITutorialStates.lobbyTutorialPanel.SpriteParentSetting(UITutorialStates.lobbyEquipBarItem.EquipButton.gameObject);
         }
+        UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
     }
 
     public override void OnStay(Action callback)
