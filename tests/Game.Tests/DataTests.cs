@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The data tables, the save store and the rules they carry (issue 4), through DataManager, DrariTecStatTable,
+/// The data tables, the save store and the rules they carry, through DataManager, DrariTecStatTable,
 /// EquipItemManager and PlayerAccountManager as the game calls them.
 /// </summary>
 public class DataTests : GameTest

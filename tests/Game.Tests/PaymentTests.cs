@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Paid buttons (issue 11): the buyer hands the order to Platform.smsPay, the pay shade waits, the carrier's answer comes
+/// Paid buttons: the buyer hands the order to Platform.smsPay, the pay shade waits, the carrier's answer comes
 /// back through PluyginNotify.PaySucceed to the buyer's PayResult. The billing stand-in answers unpaid; only a test makes it
 /// answer paid.
 /// </summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// A stage played from the stage select through the map-name screen, the run and the result (issue 8), on the
+/// A stage played from the stage select through the map-name screen, the run and the result, on the
 /// HUD's buttons as a player presses them. The save is prepared with the game's own keys, as after the first run.
 /// </summary>
 public class RunTests : GameTest

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using S = UIStateManager.UI_STATE;
 
-/// <summary>Every menu screen from the start, through the clicks a player makes (issue 7).</summary>
+/// <summary>Every menu screen from the start, through the clicks a player makes.</summary>
 public class ScreenTests : GameTest
 {
 	/// <summary>The game's plain C# singletons live as long as the process: a restart makes them anew.</summary>

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The first-run tutorial stage (issue 10): on a fresh install the title sends the player through the cartoon and character
+/// The first-run tutorial stage: on a fresh install the title sends the player through the cartoon and character
 /// select into chapter 0 stage 1, where UITutorial shows Tutorial_Table's lessons, freezes the run at a monster and a barricade
 /// with the button to press lit, lets the player clear a free fight, and ends with the DTank: its dash lesson, then the fight,
 /// then the result, also when the player presses early. The title marks every tutorial key done, so the lobby tutorial's FSM
@@ -59,7 +59,7 @@ public class TutorialTests : GameTest
 		Tap("AttackButton");
 		Assert.Equal(1f, Time.timeScale);
 
-		// Presses before a lesson (issue 18) leave the rows that go on by themselves to their own chain.
+		// Presses before a lesson leave the rows that go on by themselves to their own chain.
 		for (int i = 0; i < 4; i++)
 		{
 			Simulation.Run(1f);
