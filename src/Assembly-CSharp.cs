@@ -32,17 +32,17 @@ public class UICharacterInfoPanel : UIPanelBase
 	public void SetInfo(PlayerCharacterType charType)
 	{
 		this.m_charType = charType;
-		EquipItemManager instance = Singleton<EquipItemManager>.instance;
-		DataManager instance2 = Singleton<DataManager>.instance;
-		PlayerAccountManager instance3 = Singleton<PlayerAccountManager>.instance;
+		EquipItemManager equipManager = Singleton<EquipItemManager>.instance;
+		DataManager dataManager = Singleton<DataManager>.instance;
+		PlayerAccountManager accountManager = Singleton<PlayerAccountManager>.instance;
 		string key = UtilManager.EnumToString(charType);
-		int num = instance2.GetIntData(string.Format(DataKey.Level, key));
-		this.levelLabel.text = string.Format("Lv. {0}", num);
+		int level = dataManager.GetIntData(string.Format(DataKey.Level, key));
+		this.levelLabel.text = string.Format("Lv. {0}", level);
 		this.levelLabel.MakePixelPerfect();
 		this.nameSprite.spriteName = string.Format("name_{0}", key);
 		this.nameSprite.MakePixelPerfect();
-		string empty = string.Empty;
-		empty = PlayerAccountManager.instance.SelectSpriteName(charType);
+		string spriteName = string.Empty;
+		spriteName = PlayerAccountManager.instance.SelectSpriteName(charType);
 		UIAtlas uIAtlas = Resources.Load(string.Concat(new string[]
 		{
 			NGUIResourcesPath.NGUICharAtlasPath,
@@ -51,106 +51,106 @@ public class UICharacterInfoPanel : UIPanelBase
 		}), typeof(UIAtlas)) as UIAtlas;
 		this.m_AnimatorCharacter.Sprite.atlas = uIAtlas;
 		this.m_AnimatorCharacterWeapon.Sprite.atlas = uIAtlas;
-		this.m_AnimatorCharacter.namePrefix = string.Format("{0}_Run", empty);
-		int length = instance.Length;
-		PCStat[] array = new PCStat[length + 2];
+		this.m_AnimatorCharacter.namePrefix = string.Format("{0}_Run", spriteName);
+		int length = equipManager.Length;
+		PCStat[] stats = new PCStat[length + 2];
 		EquipItemInfo equipItemInfo = null;
-		string[] array2 = new string[]
+		string[] equipKeys = new string[]
 		{
 			DataKey.EquipWeaponID,
 			DataKey.EquipArmorID,
 			DataKey.EquipTreasureID
 		};
-		EquipItemInfo[] array3 = new EquipItemInfo[length];
+		EquipItemInfo[] shownItems = new EquipItemInfo[length];
 		for (int i = 0; i < length; i++)
 		{
-			if (instance3.selectChar != charType)
+			if (accountManager.selectChar != charType)
 			{
-				int intData = instance2.GetIntData(string.Format(array2[i], key));
-				if (intData == 0)
+				int equipId = dataManager.GetIntData(string.Format(equipKeys[i], key));
+				if (equipId == 0)
 				{
-					EquipItemInfo equipItemInfo2 = instance[i];
-					instance.SetDefaltEquipItem((equipitemType)i, string.Format(array2[i], charType), charType);
-					equipItemInfo = instance[i];
-					instance[i] = equipItemInfo2;
+					EquipItemInfo selectedCharItem = equipManager[i];
+					equipManager.SetDefaltEquipItem((equipitemType)i, string.Format(equipKeys[i], charType), charType);
+					equipItemInfo = equipManager[i];
+					equipManager[i] = selectedCharItem;
 				}
 				else
 				{
-					string equipItemName = instance2.GetEquipItemName(intData);
-					int intData2 = instance2.GetIntData(string.Format(DataKey.Level, equipItemName));
-					equipItemInfo = instance2.GetEquipItemInfo(intData, intData2);
+					string equipItemName = dataManager.GetEquipItemName(equipId);
+					int equipLevel = dataManager.GetIntData(string.Format(DataKey.Level, equipItemName));
+					equipItemInfo = dataManager.GetEquipItemInfo(equipId, equipLevel);
 				}
 			}
 			else
 			{
-				if (instance[i] == null)
+				if (equipManager[i] == null)
 				{
 					continue;
 				}
-				equipItemInfo = instance[i];
+				equipItemInfo = equipManager[i];
 			}
-			array3[i] = equipItemInfo;
+			shownItems[i] = equipItemInfo;
 			if (i == 0)
 			{
-				this.m_AnimatorCharacterWeapon.namePrefix = string.Format("{0}{1}_Run", empty, equipItemInfo.name);
+				this.m_AnimatorCharacterWeapon.namePrefix = string.Format("{0}{1}_Run", spriteName, equipItemInfo.name);
 			}
 			this.EquipSprites[i].spriteName = equipItemInfo.iconName;
 			this.EquipLvSprite[i].spriteName = string.Format("lvimg_{0}", EquipItemManager.GetEquipLevel(equipItemInfo));
 			this.EquipLvSprite[i].gameObject.SetActive(this.EquipSprites[i].spriteName.CompareTo("NoCard") != 0);
 		}
-		array[1] = instance.BaseStatus(charType);
+		stats[1] = equipManager.BaseStatus(charType);
 		int velocityIndex;
 		bool isChargeBarUp;
-		array[2] = instance.EquipBaseStaus(array[1], out velocityIndex, out isChargeBarUp, array3[0]);
-		array[3] = instance.AddArmorEffect(array[2]);
-		array[0] = instance.ElementsEffect(array[3], velocityIndex, isChargeBarUp);
-		array[4] = array[0] - array[3];
-		array[3] -= array[2];
-		array[2] -= array[1];
-		int num2 = 13000001;
-		int num3 = this.InfoLabel.Length;
-		int num4 = 8;
-		int num5 = 19;
-		for (int j = 0; j < num3; j++)
+		stats[2] = equipManager.EquipBaseStaus(stats[1], out velocityIndex, out isChargeBarUp, shownItems[0]);
+		stats[3] = equipManager.AddArmorEffect(stats[2]);
+		stats[0] = equipManager.ElementsEffect(stats[3], velocityIndex, isChargeBarUp);
+		stats[4] = stats[0] - stats[3];
+		stats[3] -= stats[2];
+		stats[2] -= stats[1];
+		int firstTextId = 13000001;
+		int labelCount = this.InfoLabel.Length;
+		int firstItemLabel = 8;
+		int itemTextColumn = (int)EquipItemInfo.EquipItemintValue.Text2;
+		for (int j = 0; j < labelCount; j++)
 		{
-			string text = Singleton<DataManager>.instance.GetText(num2 + j);
-			if (j >= num4)
+			string text = Singleton<DataManager>.instance.GetText(firstTextId + j);
+			if (j >= firstItemLabel)
 			{
-				EquipItemInfo equipItemInfo3 = array3[2 - (j - num4)];
-				if (equipItemInfo3 == null)
+				EquipItemInfo shownItem = shownItems[2 - (j - firstItemLabel)];
+				if (shownItem == null)
 				{
 					this.InfoLabel[j].text = string.Empty;
 					continue;
 				}
-				text = string.Format(text, Singleton<DataManager>.instance.GetText(equipItemInfo3.miValue[num5]));
-				this.InfoLabel[j].text = NGUIHelper.StringListFormat<float>(text, equipItemInfo3.GetStringList(EquipItemInfo.EquipItemReferenceDictionary.ReferenceText2));
+				text = string.Format(text, Singleton<DataManager>.instance.GetText(shownItem.miValue[itemTextColumn]));
+				this.InfoLabel[j].text = NGUIHelper.StringListFormat<float>(text, shownItem.GetStringList(EquipItemInfo.EquipItemReferenceDictionary.ReferenceText2));
 			}
 			else
 			{
-				int num6 = j / 2;
+				int statIndex = j / 2;
 				if (j % 2 == 0)
 				{
 					text = string.Format(text, new object[]
 					{
-						array[0].GetValue(num6)
+						stats[0].GetValue(statIndex)
 					});
 				}
 				else
 				{
-					int num7 = 1;
+					int part = 1;
 					text = string.Format(text, new object[]
 					{
-						array[num7++].GetValue(num6),
-						array[num7++].GetValue(num6),
-						array[num7++].GetValue(num6),
-						array[num7++].GetValue(num6)
+						stats[part++].GetValue(statIndex),
+						stats[part++].GetValue(statIndex),
+						stats[part++].GetValue(statIndex),
+						stats[part++].GetValue(statIndex)
 					});
 				}
 				this.InfoLabel[j].text = text;
 			}
 		}
 		this.m_Table.Reposition();
-		this.m_pcStat = array[0];
+		this.m_pcStat = stats[0];
 		this.UpgradeLabel.text = NGUIHelper.ReturnNumberAddComma(m_pcStat.LevelUpCoin);
 		if (this.m_pcStat.level >= 30)
 		{
