@@ -43,14 +43,14 @@ public class UICharacterInfoPanel : UIPanelBase
 		this.nameSprite.MakePixelPerfect();
 		string spriteName = string.Empty;
 		spriteName = PlayerAccountManager.instance.SelectSpriteName(charType);
-		UIAtlas uIAtlas = Resources.Load(string.Concat(new string[]
+		UIAtlas atlas = Resources.Load(string.Concat(new string[]
 		{
 			NGUIResourcesPath.NGUICharAtlasPath,
 			PlayerAccountManager.instance.SelectSpriteName(charType),
 			"Character_Atlas"
 		}), typeof(UIAtlas)) as UIAtlas;
-		this.m_AnimatorCharacter.Sprite.atlas = uIAtlas;
-		this.m_AnimatorCharacterWeapon.Sprite.atlas = uIAtlas;
+		this.m_AnimatorCharacter.Sprite.atlas = atlas;
+		this.m_AnimatorCharacterWeapon.Sprite.atlas = atlas;
 		this.m_AnimatorCharacter.namePrefix = string.Format("{0}_Run", spriteName);
 		int length = equipManager.Length;
 		PCStat[] stats = new PCStat[length + 2];
@@ -179,10 +179,10 @@ public class UICharacterInfoPanel : UIPanelBase
 	}
 	private void LevelUpEvent(GameObject go)
 	{
-		UIPanelBase uIPanelBase = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.CHARACTERLEVELUP_PANEL, false, false);
-		if (uIPanelBase)
+		UIPanelBase panel = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.CHARACTERLEVELUP_PANEL, false, false);
+		if (panel)
 		{
-			(uIPanelBase as UICharacterLevelUpPanel).SetInfo(this.m_charType, this.m_pcStat.LevelUpCoin);
+			(panel as UICharacterLevelUpPanel).SetInfo(this.m_charType, this.m_pcStat.LevelUpCoin);
 		}
 	}
 	public override void OnDestroy()
@@ -244,21 +244,21 @@ public class UICharacterLevelUpPanel : UIPanelBase
 	{
 		this.selectChar = _type;
 		this.m_strKey = string.Format(DataKey.Level, UtilManager.EnumToString(_type));
-		int intData = Singleton<DataManager>.instance.GetIntData(this.m_strKey);
-		if (intData == 0)
+		int level = Singleton<DataManager>.instance.GetIntData(this.m_strKey);
+		if (level == 0)
 		{
 			this.CancelEvnet(base.gameObject);
 			return;
 		}
-		this.m_iNextLevel = intData + 1;
+		this.m_iNextLevel = level + 1;
 		this.m_TitleLabel.text = Singleton<DataManager>.instance.GetText(13000056);
-		string empty = string.Empty;
-		empty = Singleton<PlayerAccountManager>.instance.SelectSpriteName(_type);
-		PCStat pCInfo = Singleton<DrariTecStatTable>.instance.GETPCInfo(empty, intData);
-		PCStat pCInfo2 = Singleton<DrariTecStatTable>.instance.GETPCInfo(empty, this.m_iNextLevel);
+		string spriteName = string.Empty;
+		spriteName = Singleton<PlayerAccountManager>.instance.SelectSpriteName(_type);
+		PCStat stat = Singleton<DrariTecStatTable>.instance.GETPCInfo(spriteName, level);
+		PCStat nextStat = Singleton<DrariTecStatTable>.instance.GETPCInfo(spriteName, this.m_iNextLevel);
 		this.m_iNeedMoney = needMoney;
 		this.m_NeedMoneyLabel.text = NGUIHelper.ReturnNumberAddComma(this.m_iNeedMoney);
-		if (intData >= LANVAREX.Common.RMB_LEVEL)
+		if (level >= LANVAREX.Common.RMB_LEVEL)
 		{
 			this.m_Jewel_Icon.gameObject.SetActive(true);
 			this.m_NeedTypeLabel.text = "所需人民币:";
@@ -268,27 +268,27 @@ public class UICharacterLevelUpPanel : UIPanelBase
 			this.m_Jewel_Icon.gameObject.SetActive(false);
 			this.m_NeedTypeLabel.text = "所需金币:";
 		}
-		if (pCInfo2.health == 0)
+		if (nextStat.health == 0)
 		{
 			this.CancelEvnet(null);
 			return;
 		}
-		int num = this.m_infos.Length;
-		for (int i = 0; i < num; i++)
+		int infoCount = this.m_infos.Length;
+		for (int i = 0; i < infoCount; i++)
 		{
-			this.m_infos[i].CharacterInit(pCInfo.GetValue(i), pCInfo2.GetValue(i));
+			this.m_infos[i].CharacterInit(stat.GetValue(i), nextStat.GetValue(i));
 		}
 		UIEventListener.SetOnClickEvent(this.m_OkButton.gameObject, new UIEventListener.VoidDelegate(this.CharOKEvent));
 	}
 	public void SetInfo(EquipItemInfo info, EquipItemInfo nextInfo, UIEventListener.VoidDelegate _OKEvent)
 	{
-		bool flag = info.miValue[6] > 0;
-		int num = flag ? 2 : 1;
-		DataManager instance = Singleton<DataManager>.instance;
-		this.m_TitleLabel.text = (flag ? instance.GetText(13000057) : instance.GetText(13000058));
-		this.m_InfoBaseBGSprite.spriteName = string.Format("statusbase_{0}", num);
+		bool hasSkillValue = info.miValue[6] > 0;
+		int rowCount = hasSkillValue ? 2 : 1;
+		DataManager dataManager = Singleton<DataManager>.instance;
+		this.m_TitleLabel.text = (hasSkillValue ? dataManager.GetText(13000057) : dataManager.GetText(13000058));
+		this.m_InfoBaseBGSprite.spriteName = string.Format("statusbase_{0}", rowCount);
 		this.m_InfoBaseBGSprite.width = 440;
-		switch (num)
+		switch (rowCount)
 		{
 		case 1:
 			this.m_InfoBaseBGSprite.height = 57;
@@ -314,19 +314,19 @@ public class UICharacterLevelUpPanel : UIPanelBase
 				this.m_Jewel_Icon.gameObject.SetActive(true);
 			}
 		}
-		int num2 = this.m_infos.Length;
-		for (int i = 0; i < num2; i++)
+		int infoCount = this.m_infos.Length;
+		for (int i = 0; i < infoCount; i++)
 		{
-			this.m_infos[i].gameObject.SetActive(i < num);
+			this.m_infos[i].gameObject.SetActive(i < rowCount);
 		}
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < rowCount; j++)
 		{
 			this.m_infos[j].EquipInit(21 + j, info, nextInfo);
 		}
-		int num3 = (3 - num) * 45;
-		this.m_BGSprite.height -= num3;
-		this.m_OkButton.transform.localPosition += Vector3.up * num3;
-		this.m_CancelButton.transform.localPosition += Vector3.up * num3;
+		int shrink = (3 - rowCount) * 45;
+		this.m_BGSprite.height -= shrink;
+		this.m_OkButton.transform.localPosition += Vector3.up * shrink;
+		this.m_CancelButton.transform.localPosition += Vector3.up * shrink;
 		this.m_boolEvent = _OKEvent;
 		UIEventListener.SetOnClickEvent(this.m_OkButton.gameObject, new UIEventListener.VoidDelegate(this.EquipOKEvent));
 	}
@@ -454,10 +454,10 @@ public class UICharacterLevelUpPanel : UIPanelBase
 		base.CancelInvoke("SkillPanelOpen");
 		if (m_isSkillOpen)
 		{
-			UIPanelBase uIPanelBase = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.MINIPOPUP_PANEL, false, false);
-			if (uIPanelBase)
+			UIPanelBase panel = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.MINIPOPUP_PANEL, false, false);
+			if (panel)
 			{
-				uIPanelBase.SendMessage("SetText", 13000050, SendMessageOptions.DontRequireReceiver);
+				panel.SendMessage("SetText", 13000050, SendMessageOptions.DontRequireReceiver);
 			}
 			base.Invoke("SkillPanelOpenAfterDelayEnd", 1f);
 		}
@@ -578,25 +578,25 @@ public class UIEquipItemInfoPanel : UIPanelBase
 		{
 			this.sellLabel.text = NGUIHelper.ReturnNumberAddComma(info.miValue[11]);
 		}
-		int num = info.miValue[0];
-		int num2 = info.miValue[13];
-		int num3 = 10;
-		DataManager instance = Singleton<DataManager>.instance;
-		int num4 = this.m_TextInfo.Length;
-		for (int i = 0; i < num4; i++)
+		int itemId = info.miValue[0];
+		int level = info.miValue[13];
+		int maxLevel = 10;
+		DataManager dataManager = Singleton<DataManager>.instance;
+		int textCount = this.m_TextInfo.Length;
+		for (int i = 0; i < textCount; i++)
 		{
-			this.m_TextInfo[i].text = string.Format("[8b7861]{0}", NGUIHelper.StringListFormat<float>(instance.GetText(info.miValue[19 + i]), info.GetStringList(1 + i)));
+			this.m_TextInfo[i].text = string.Format("[8b7861]{0}", NGUIHelper.StringListFormat<float>(dataManager.GetText(info.miValue[19 + i]), info.GetStringList(1 + i)));
 		}
 		if (this.itemType != equipitemType.Weapon)
 		{
-			num3 = this.m_currnetItemInfo.miValue[12];
+			maxLevel = this.m_currnetItemInfo.miValue[12];
 		}
-		bool active = num2 != num3;
-		this.m_MaxSprite.gameObject.SetActive(!active);
-		this.UpgradeLabel.gameObject.SetActive(active);
-		if (active)
+		bool canUpgrade = level != maxLevel;
+		this.m_MaxSprite.gameObject.SetActive(!canUpgrade);
+		this.UpgradeLabel.gameObject.SetActive(canUpgrade);
+		if (canUpgrade)
 		{
-			this.m_nextItemInfo = instance.GetEquipItemInfo(num, num2 + 1);
+			this.m_nextItemInfo = dataManager.GetEquipItemInfo(itemId, level + 1);
 			if (info.miValue[14] > 0)
 			{
 				this.UpgradeLabel.text = NGUIHelper.ReturnNumberAddComma(info.miValue[14]);
@@ -626,18 +626,18 @@ public class UIEquipItemInfoPanel : UIPanelBase
 	}
 	private void SetNextInfo()
 	{
-		int num = this.m_NextInfo.Length;
-		for (int i = 0; i < num; i++)
+		int infoCount = this.m_NextInfo.Length;
+		for (int i = 0; i < infoCount; i++)
 		{
 			this.m_NextInfo[i].EquipInit(21 + i, this.m_currnetItemInfo, null);
 		}
 	}
 	private void SnowUpgradeItem(GameObject go)
 	{
-		UIPanelBase uIPanelBase = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.CHARACTERLEVELUP_PANEL, false, false);
-		if (uIPanelBase)
+		UIPanelBase panel = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.CHARACTERLEVELUP_PANEL, false, false);
+		if (panel)
 		{
-			(uIPanelBase as UICharacterLevelUpPanel).SetInfo(this.m_currnetItemInfo, this.m_nextItemInfo, new UIEventListener.VoidDelegate(this.UpgradeItem));
+			(panel as UICharacterLevelUpPanel).SetInfo(this.m_currnetItemInfo, this.m_nextItemInfo, new UIEventListener.VoidDelegate(this.UpgradeItem));
 		}
 	}
 	private void UpgradeItem(GameObject go)
@@ -698,24 +698,24 @@ public class UIEquipItemInfoPanel : UIPanelBase
 	}
 	private void SellEvent(GameObject go)
 	{
-		UIPanelBase uIPanelBase = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.POPUP_PANEL, false, false);
-		if (uIPanelBase)
+		UIPanelBase panel = Immortal<UIManager>.instance.ShowPanel(UI_PANEL.POPUP_PANEL, false, false);
+		if (panel)
 		{
-			DataManager instance = Singleton<DataManager>.instance;
+			DataManager dataManager = Singleton<DataManager>.instance;
 			if (this.m_isEquip)
 			{
-				(uIPanelBase as UIPopUpPanel).SetData(UIPopUpPanel.PopUpType.Message, null, null, new object[]
+				(panel as UIPopUpPanel).SetData(UIPopUpPanel.PopUpType.Message, null, null, new object[]
 				{
-					instance.GetText(13000059),
-					instance.GetText(13000074)
+					dataManager.GetText(13000059),
+					dataManager.GetText(13000074)
 				});
 			}
 			else
 			{
-				(uIPanelBase as UIPopUpPanel).SetData(UIPopUpPanel.PopUpType.None, new UIEventListener.VoidDelegate(this.AcceptSell), null, new object[]
+				(panel as UIPopUpPanel).SetData(UIPopUpPanel.PopUpType.None, new UIEventListener.VoidDelegate(this.AcceptSell), null, new object[]
 				{
-					instance.GetText(13000061),
-					instance.GetText(13000075)
+					dataManager.GetText(13000061),
+					dataManager.GetText(13000075)
 				});
 			}
 		}
