@@ -446,7 +446,7 @@ public class UICharacterLevelUpPanel : UIPanelBase
 		{
 			UITutorialStates.lobbyTutorialPanel.SpriteParentSetting(this.activeView[1], null);
 		}
-		NGUIHelper.ResetUITween(((UnityEngine.Component)this.activeView[1].transform).GetComponent<TweenScale>(), true, false, 0f, true);
+		NGUIHelper.ResetUITween(this.activeView[1].transform.GetComponent<TweenScale>(), true, false, 0f, true);
 		base.Invoke("EndInfoInvoke", 1f);
 	}
 	private void SkillPanelOpen()

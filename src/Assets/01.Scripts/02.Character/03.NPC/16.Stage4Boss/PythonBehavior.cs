@@ -99,7 +99,7 @@ public class PythonBehavior : BossBehavior {
 
             InvokeRepeating("WaitWarningPanelCallBack", 0.01f, 0.01f);
         } else {
-            this.pythonBody = Immortal<ResourceManager>.instance.LoadPrefap(LANVAREX.TK2DResourcesPath.TK2DPath + "Character/NPC/Stage4Boss/MBoss/Body", null, (Vector3.right * ((Component)Immortal<InGamePlayManager>.instance.GETCamera).GetComponent<CameraController>().GETFinalCalcPos.x) + (Vector3.up * ((float)-3)), new Vector3());
+            this.pythonBody = Immortal<ResourceManager>.instance.LoadPrefap(LANVAREX.TK2DResourcesPath.TK2DPath + "Character/NPC/Stage4Boss/MBoss/Body", null, (Vector3.right * Immortal<InGamePlayManager>.instance.GETCamera.GetComponent<CameraController>().GETFinalCalcPos.x) + (Vector3.up * -3f), new Vector3());
 			StartCoroutine(PYTHON_WAVE_BODY_MOVE_UP_EVENT);
         }
     }
@@ -109,7 +109,7 @@ public class PythonBehavior : BossBehavior {
             CancelInvoke("WaitWarningPanelCallBack");
 
             Immortal<UtilManager>.instance.GameBackGroundFlowStop(true, 1.0f, true);
-            this.pythonBody = Immortal<ResourceManager>.instance.LoadPrefap(LANVAREX.TK2DResourcesPath.TK2DPath + "Character/NPC/Stage4Boss/MBoss/Body", null, (Vector3.right * ((Component)Immortal<InGamePlayManager>.instance.GETCamera).GetComponent<CameraController>().GETFinalCalcPos.x) + (Vector3.up * ((float)-3)), new Vector3());
+            this.pythonBody = Immortal<ResourceManager>.instance.LoadPrefap(LANVAREX.TK2DResourcesPath.TK2DPath + "Character/NPC/Stage4Boss/MBoss/Body", null, (Vector3.right * Immortal<InGamePlayManager>.instance.GETCamera.GetComponent<CameraController>().GETFinalCalcPos.x) + (Vector3.up * -3f), new Vector3());
 			StartCoroutine(PYTHON_WAVE_BODY_MOVE_UP_EVENT);
         }
     }
