@@ -41,8 +41,7 @@ public class UICharacterInfoPanel : UIPanelBase
 		this.levelLabel.MakePixelPerfect();
 		this.nameSprite.spriteName = string.Format("name_{0}", key);
 		this.nameSprite.MakePixelPerfect();
-		string spriteName = string.Empty;
-		spriteName = PlayerAccountManager.instance.SelectSpriteName(charType);
+		string spriteName = PlayerAccountManager.instance.SelectSpriteName(charType);
 		UIAtlas atlas = Resources.Load(string.Concat(new string[]
 		{
 			NGUIResourcesPath.NGUICharAtlasPath,
@@ -252,8 +251,7 @@ public class UICharacterLevelUpPanel : UIPanelBase
 		}
 		this.m_iNextLevel = level + 1;
 		this.m_TitleLabel.text = Singleton<DataManager>.instance.GetText(13000056);
-		string spriteName = string.Empty;
-		spriteName = Singleton<PlayerAccountManager>.instance.SelectSpriteName(_type);
+		string spriteName = Singleton<PlayerAccountManager>.instance.SelectSpriteName(_type);
 		PCStat stat = Singleton<DrariTecStatTable>.instance.GETPCInfo(spriteName, level);
 		PCStat nextStat = Singleton<DrariTecStatTable>.instance.GETPCInfo(spriteName, this.m_iNextLevel);
 		this.m_iNeedMoney = needMoney;
