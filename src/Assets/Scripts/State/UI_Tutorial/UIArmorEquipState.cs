@@ -14,10 +14,9 @@ public class UIArmorEquipState : UITutorialStateBase
 
          // 3.launger창 구매 label 끄기(1,2번 작업에 방해됨)
          if (UITutorialStates.lobbyTutorialPanel != null)
+         {
              UITutorialStates.lobbyTutorialPanel.LabelPosSetting(false);
 
-         if (UITutorialStates.lobbyTutorialPanel != null)
-         {
              // 4대장간 SELECT 버튼 깜빡깜빡
              UITutorialStates.lobbyTutorialPanel.SpriteParentSetting(UITutorialStates.lobbyEquipBarItem.EquipButton.gameObject);
          }

@@ -9,10 +9,9 @@ public class UIWeaponUpGradeState : UITutorialStateBase
 	{
 		base.OnEnter(callback);
 		
-		if (UITutorialStates.lobbyTutorialPanel != null) UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
-		
 		if (UITutorialStates.lobbyTutorialPanel != null)
 		{
+			UITutorialStates.lobbyTutorialPanel.LabelPosSetting(true);
 			UITutorialStates.lobbyTutorialPanel.SpriteParentSetting( UITutorialStates.lobbyEquipItemInfoPanel.m_UpgradeButton.gameObject, "strengthen");
 		}
 		else
