@@ -315,6 +315,7 @@ public class ScreenTests : GameTest
 		Tap("UILobbyPanel/Info/Skill1");
 		Assert.Equal("百鸟朝凤", Text("UISkillInfoPanel/SkillName"));
 		Tap("UISkillInfoPanel/CloseButton");
+		Assert.Null(Immortal<UIManager>.instance.GetPanel(UI_PANEL.SKILLINFO_PANEL));   // the clear ran to its end and hid the panel
 		Tap("UILobbyPanel/Info/Skill1");
 		Assert.NotNull(Find("UISkillInfoPanel"));
 		Tap("UISkillInfoPanel/CloseButton");

@@ -31,7 +31,7 @@ public class UISkillInfoPanel : UIPanelBase {
 	
 	private void CloseEvent(GameObject go)
 	{
-		StartCoroutine("ClearSkillPanel");
+		Immortal<UIManager>.instance.StartCoroutine(ClearSkillPanel());
 		Destroy(gameObject);
 	}
 	
