@@ -53,36 +53,36 @@ public class UILobbyState : UIStateBase
             {
                 if (lobbyPanel.mLobbyRank != null && lobbyPanel.mLobbyRank.parentPanel != null)
                 {
-                    lobbyPanel.mLobbyRank.parentPanel = null;
                     GameObject.Destroy(lobbyPanel.mLobbyRank.parentPanel);
+                    lobbyPanel.mLobbyRank.parentPanel = null;
                 }
 
                 if (lobbyPanel.mLobbyRank != null && lobbyPanel.mLobbyRank.popupPanel != null)
                 {
-                    lobbyPanel.mLobbyRank.popupPanel = null;
                     GameObject.Destroy(lobbyPanel.mLobbyRank.popupPanel);
+                    lobbyPanel.mLobbyRank.popupPanel = null;
                 }
 
                 if (lobbyPanel.mLobbyRank != null)
                 {
-                    lobbyPanel.mLobbyRank = null;
                     GameObject.Destroy(lobbyPanel.mLobbyRank);
+                    lobbyPanel.mLobbyRank = null;
                 }
 
                 if (lobbyPanel.mLobbyInfo != null && lobbyPanel.mLobbyInfo.parentPanel != null)
                 {
-                    lobbyPanel.mLobbyInfo.parentPanel = null;
                     GameObject.Destroy(lobbyPanel.mLobbyInfo.parentPanel);
+                    lobbyPanel.mLobbyInfo.parentPanel = null;
                 }
 
                 if (lobbyPanel.mLobbyInfo != null)
                 {
-                    lobbyPanel.mLobbyInfo = null;
                     GameObject.Destroy(lobbyPanel.mLobbyInfo);
+                    lobbyPanel.mLobbyInfo = null;
                 }
                 
-                lobbyPanel = null;
                 GameObject.Destroy(lobbyPanel);
+                lobbyPanel = null;
             }
         }
 
